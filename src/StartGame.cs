@@ -21,6 +21,10 @@ public class StartGame : MonoBehaviour
 	{
 		// Every call spawns another player, and Player holds only the latest.
 		Player = Instantiate (PlayerPrefab, SpawnPoint.position, SpawnPoint.rotation) as GameObject;
+		Player.name = "Local_Player"; //CarControl finds the player by this name
+		GetComponent<select_control> ().player = Player;
+		GetComponent<select_control> ().GTA_Controller_scr = Player.GetComponent<GTA_Controller> ();
+		GetComponent<UI_element> ().StartCoroutine ("find_scr");
 	}
 
 	void Awake(){

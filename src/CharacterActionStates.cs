@@ -1,0 +1,2 @@
+// Состояние бандита (AI_Bandit)
+public enum CharacterActionStates { idle, patrol, attack }

@@ -1,0 +1,2 @@
+// Оружие бандита (AI_Bandit)
+public enum CharacterWeapon { knucle, pistol }

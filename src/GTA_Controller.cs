@@ -1,0 +1,152 @@
+using UnityEngine;
+using System.Collections;
+
+//управление игроком: оси движения, кнопки UI, смена оружия, патроны
+public class GTA_Controller : MonoBehaviour
+{
+	public bool IS_AIMING; //кнопка прицела
+	public bool RUN_WALK; //true - бег, false - шаг
+	public bool JUMP; //одноразовый: сбрасывается после передачи в Move
+	[HideInInspector]
+	public bool update_ammo; //UI_element: есть патроны в UI_element.ammunition_*
+	[HideInInspector]
+	public bool Drop; //падение после выхода из машины на ходу
+	public float dropTime = 2f;
+	public Animator a;
+	public Renderer body_renderer;
+	public Transform weapon_bon;
+	public GTA_WeaponManager weapons;
+	[HideInInspector]
+	public UniCharacterControl scr_UniCharacterControl;
+	[HideInInspector]
+	public Mission0 mis0;
+	Fight_Melee scr_Fight_Melee;
+	UI_element scr_UI_element;
+
+	//патронов в обойме ствола N (слоты 1..7), как при покупке
+	static readonly int[] clipSize = { 0, 12, 30, 8, 6, 30, 30, 1 };
+
+	void Awake()
+	{
+		if (!a)
+			a = GetComponent<Animator>();
+		if (!weapons)
+			weapons = GetComponentInChildren<GTA_WeaponManager>();
+		scr_UniCharacterControl = GetComponent<UniCharacterControl>();
+		scr_Fight_Melee = GetComponent<Fight_Melee>();
+	}
+
+	void Start()
+	{
+		scr_UI_element = Camera.main.GetComponent<UI_element>();
+		// патроны, купленные в меню, заряжаются при входе в игру
+		for (int n = 1; n < clipSize.Length; n++)
+			if (Owned(n))
+				LoadClip(n);
+		Select(0);
+	}
+
+	void Update()
+	{
+		if (update_ammo)
+			Update_Ammo();
+
+		if (Input.GetKeyDown(KeyCode.Space))
+			JUMP = true;
+		Vector3 move = Vector3.zero;
+		Vector3 lookPos = transform.position + transform.forward * 100f;
+		if (!Drop)
+		{
+			float h = Input.GetAxis("Horizontal");
+			float v = Input.GetAxis("Vertical");
+			// оси относительно камеры, по земле
+			Transform cam = Camera.main ? Camera.main.transform : transform;
+			Vector3 forward = cam.forward;
+			forward.y = 0f;
+			Vector3 right = cam.right;
+			right.y = 0f;
+			move = forward.normalized * v + right.normalized * h;
+			if (cam != transform)
+				lookPos = cam.position + cam.forward * 100f;
+		}
+		scr_UniCharacterControl.movingСurSpeed = RUN_WALK ? scr_UniCharacterControl.advancedSettings.movingRunSpeed : scr_UniCharacterControl.advancedSettings.movingWalkSpeed;
+		// с кулаками стойка держится, пока выбран противник
+		bool melee = scr_Fight_Melee && scr_Fight_Melee.Target && scr_Fight_Melee.Target != gameObject;
+		scr_UniCharacterControl.Move(move, false, JUMP, IS_AIMING || melee, lookPos);
+		JUMP = false;
+	}
+
+	//следующий купленный ствол; после последнего - снова кулаки
+	public void Update_WeaponSelection_next()
+	{
+		int i = (int)weapons.currentSlot;
+		do
+			i = (i + 1) % weapons.slots.Length;
+		while (i != 0 && !Owned(i));
+		Select(i);
+	}
+
+	void Select(int i)
+	{
+		weapons.currentSlot = (GTA_WeaponManager.Slot)i;
+		weapons.ShowCurrent();
+		float type = i == 0 ? 0f : 1f;
+		a.SetFloat("MType_Move", type);
+		a.SetFloat("MType_Attack", type);
+		a.SetFloat("MType_Reload", type);
+		if (i > 0 && i < clipSize.Length)
+			LoadClip(i);
+	}
+
+	bool Owned(int i)
+	{
+		// buy_gun в UI_element - копия PlayerPrefs, до его Start ещё пустая
+		return i == 0 || PlayerPrefs.GetInt("buy_gun_" + i) == 1 || (scr_UI_element && i < scr_UI_element.buy_gun.Length && scr_UI_element.buy_gun[i] == 1);
+	}
+
+	//подобранные/купленные патроны - в запас ammunition_GUN_N, затем дозарядка обойм
+	void Update_Ammo()
+	{
+		int[] got = { 0, UI_element.ammunition_HANDGUN, UI_element.ammunition_SUBMACHINEGUN, UI_element.ammunition_SHOTGUN,
+			UI_element.ammunition_DAO_12, UI_element.ammunition_RIFLE, UI_element.ammunition_M16, UI_element.ammunition_HEAVY };
+		for (int n = 1; n < got.Length; n++)
+		{
+			if (got[n] > 0)
+				PlayerPrefs.SetInt("ammunition_GUN_" + n, PlayerPrefs.GetInt("ammunition_GUN_" + n) + got[n]);
+			if (Owned(n))
+				LoadClip(n);
+		}
+		UI_element.ammunition_HANDGUN = 0;
+		UI_element.ammunition_SUBMACHINEGUN = 0;
+		UI_element.ammunition_SHOTGUN = 0;
+		UI_element.ammunition_DAO_12 = 0;
+		UI_element.ammunition_RIFLE = 0;
+		UI_element.ammunition_M16 = 0;
+		UI_element.ammunition_HEAVY = 0;
+		update_ammo = false;
+	}
+
+	//CLIP_GUN_N пишет только этот класс: патроны переходят из запаса в обойму
+	void LoadClip(int n)
+	{
+		int clip = PlayerPrefs.GetInt("CLIP_GUN_" + n);
+		int ammo = PlayerPrefs.GetInt("ammunition_GUN_" + n);
+		int take = Mathf.Min(clipSize[n] - clip, ammo);
+		if (take <= 0)
+			return;
+		PlayerPrefs.SetInt("CLIP_GUN_" + n, clip + take);
+		PlayerPrefs.SetInt("ammunition_GUN_" + n, ammo - take);
+	}
+
+	//select_control: выход из машины быстрее 20 км/ч - падаем, потом встаём
+	public IEnumerator Drop_start()
+	{
+		Drop = true;
+		scr_UniCharacterControl.DropFunction(true, true);
+		yield return new WaitForSeconds(dropTime);
+		scr_UniCharacterControl.DropFunction(false, false);
+		GetComponent<CapsuleCollider>().isTrigger = false;
+		GetComponent<Rigidbody>().isKinematic = false;
+		Drop = false;
+	}
+}

@@ -1,0 +1,1 @@
+public enum Sex { male, female }

@@ -1,0 +1,2 @@
+// Оружие NPC под управлением AICharacterControl
+public enum WeaponName { knucle, pistol }

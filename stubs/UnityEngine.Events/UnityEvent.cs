@@ -1,0 +1,45 @@
+// Stand-in for UnityEngine.Events (Unity can't be had here): events holding runtime listeners.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	[Serializable]
+	public abstract class UnityEventBase
+	{
+		// Runtime listeners are not serialized in Unity, so a copied event starts without them.
+		[NonSerialized] List<Delegate> listeners;
+
+		internal List<Delegate> Listeners { get { return listeners ?? (listeners = new List<Delegate>()); } }
+
+		public void RemoveAllListeners() { Listeners.Clear(); }
+	}
+
+	[Serializable]
+	public class UnityEvent : UnityEventBase
+	{
+		public void AddListener(UnityAction call) { Listeners.Add(call); }
+
+		// A copy, so a listener may add or remove listeners while being called.
+		public void Invoke()
+		{
+			foreach (UnityAction a in Listeners.ToArray())
+				a();
+		}
+	}
+
+	[Serializable]
+	public abstract class UnityEvent<T0> : UnityEventBase
+	{
+		public void AddListener(UnityAction<T0> call) { Listeners.Add(call); }
+
+		public void Invoke(T0 arg0)
+		{
+			foreach (UnityAction<T0> a in Listeners.ToArray())
+				a(arg0);
+		}
+	}
+}

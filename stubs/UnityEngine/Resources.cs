@@ -1,0 +1,29 @@
+// Stand-in for UnityEngine's Resources (Unity can't be had here): prefabs the host registers with Engine.Prefab.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		internal static readonly Dictionary<string, GameObject> assets = new Dictionary<string, GameObject>();
+
+		public static Object Load(string path)
+		{
+			GameObject g;
+			return assets.TryGetValue(path, out g) && g ? g : null;
+		}
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			var g = Load(path) as GameObject;
+			if (g == null) return null;
+			return systemTypeInstance.IsInstanceOfType(g) ? g : g.GetComponent(systemTypeInstance);
+		}
+
+		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+
+		// Assets are plain objects here; nothing to release.
+		public static void UnloadUnusedAssets() { }
+	}
+}
