@@ -97,7 +97,7 @@ public static partial class Scenes
 		// Developer helpers on a dummy, and the smart camera following it.
 		GameObject dummy = Go("TestDummy", null, C + V(-25, 0, -25), typeof(Animator), typeof(JabKeyAnimator), typeof(testscript));
 		Add<CheckDistance>(dummy, d => d.target = cam.GetComponent<StartGame>().SpawnPoint);
-		Add<AimPoser>(dummy, p => p.poses = new[] { new AimPoser.Pose { name = "Left", direction = Vector3.left }, new AimPoser.Pose { name = "Right", direction = Vector3.right } });
+		Add<AimPoser>(dummy, p => p.poses = new[] { new AimPoser.Pose { name = "Left", direction = V(-1, 0, 0) }, new AimPoser.Pose { name = "Right", direction = Vector3.right } });
 		Fill(Add<testIK>(dummy, t => t.animator = dummy.GetComponent<Animator>()), dummy.transform);
 		Add<look>(dummy, l =>
 		{

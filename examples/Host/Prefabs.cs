@@ -115,7 +115,7 @@ public static class Prefabs
 	static AimPoser.Pose[] Poses(bool capital)
 	{
 		string[] n = { "front", "back", "left", "right" };
-		Vector3[] d = { Vector3.forward, Vector3.back, Vector3.left, Vector3.right };
+		Vector3[] d = { Vector3.forward, V(0, 0, -1), V(-1, 0, 0), Vector3.right };
 		var p = new AimPoser.Pose[4];
 		for (int i = 0; i < 4; i++)
 			p[i] = new AimPoser.Pose { name = capital ? char.ToUpper(n[i][0]) + n[i].Substring(1) : n[i], direction = d[i] };

@@ -57,7 +57,5 @@ namespace UnityEngine
 				if (this is MonoBehaviour m) Engine.EnabledChanged(m);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return enabledField && go.activeInHierarchy; } }
 	}
 }

@@ -26,8 +26,7 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> downNext = new HashSet<KeyCode>(), upNext = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), downNext = new HashSet<KeyCode>();
 		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		internal static Touch[] touchList = new Touch[0];
 		public static Vector3 mousePosition { get; internal set; }
@@ -36,19 +35,18 @@ namespace UnityEngine
 		{
 			if (pressed == held.Contains(k)) return;
 			if (pressed) { held.Add(k); downNext.Add(k); }
-			else { held.Remove(k); upNext.Add(k); }
+			else held.Remove(k);
 		}
 
-		// Presses and releases set between frames count as "down"/"up" during the next frame only.
+		// A press set between frames counts as "down" during the next frame only.
 		internal static void BeginFrame()
 		{
 			down.Clear(); down.UnionWith(downNext); downNext.Clear();
-			up.Clear(); up.UnionWith(upNext); upNext.Clear();
 		}
 
 		internal static void Clear()
 		{
-			held.Clear(); down.Clear(); up.Clear(); downNext.Clear(); upNext.Clear();
+			held.Clear(); down.Clear(); downNext.Clear();
 			axes.Clear();
 			touchList = new Touch[0];
 			mousePosition = Vector3.zero;
@@ -56,10 +54,7 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
 
 		public static float GetAxis(string axisName)
 		{
@@ -68,7 +63,6 @@ namespace UnityEngine
 		}
 
 		public static int touchCount { get { return touchList.Length; } }
-		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
 		public static Touch GetTouch(int index) { return touchList[index]; }
 	}
 

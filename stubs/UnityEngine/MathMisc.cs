@@ -94,12 +94,9 @@ namespace UnityEngine
 
 	public struct Ray
 	{
-		Vector3 dir;
-		public Vector3 origin;
+		public Vector3 origin, direction;
 
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
-
-		public Vector3 direction { get { return dir; } set { dir = value.normalized; } }
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
 	}
 
 	public struct Bounds

@@ -47,7 +47,7 @@ namespace UnityEngine
 		{
 			a %= 360f;
 			if (a < 0f) a += 360f;
-			return a >= 359.9999f ? 0f : a;
+			return a >= 359.9999f ? 0f : a + 0f; // + 0f turns -0 into 0
 		}
 
 		public static Quaternion AngleAxis(float angle, Vector3 axis)

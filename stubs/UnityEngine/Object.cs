@@ -66,8 +66,6 @@ namespace UnityEngine
 			return Engine.Clone(original, true, position, rotation);
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, false, Vector3.zero, Quaternion.identity); }
-
 		internal Object CloneShallow()
 		{
 			var o = (Object)MemberwiseClone();
@@ -81,8 +79,6 @@ namespace UnityEngine
 			foreach (var c in Engine.Live<Component>()) if (type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
 		public static Object[] FindObjectsOfType(Type type)
 		{

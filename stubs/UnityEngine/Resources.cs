@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's Resources (Unity can't be had here): prefabs the host registers with Engine.Prefab.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,14 +13,11 @@ namespace UnityEngine
 			return assets.TryGetValue(path, out g) && g ? g : null;
 		}
 
-		public static Object Load(string path, Type systemTypeInstance)
+		public static T Load<T>(string path) where T : Object
 		{
 			var g = Load(path) as GameObject;
-			if (g == null) return null;
-			return systemTypeInstance.IsInstanceOfType(g) ? g : g.GetComponent(systemTypeInstance);
+			return g == null ? null : g as T ?? g.GetComponent(typeof(T)) as T;
 		}
-
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		// Assets are plain objects here; nothing to release.
 		public static void UnloadUnusedAssets() { }

@@ -12,9 +12,7 @@ namespace UnityEngine
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : dt; } }
 		public static float unscaledDeltaTime { get { return udt; } }
 		public static float time { get { return (float)(inFixed ? fixedT : t); } }
-		public static float fixedTime { get { return (float)fixedT; } }
 		public static float realtimeSinceStartup { get { return (float)real; } }
-		public static int frameCount { get { return frame; } }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 
