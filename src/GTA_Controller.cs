@@ -12,6 +12,7 @@ public class GTA_Controller : MonoBehaviour
 	[HideInInspector]
 	public bool Drop; //падение после выхода из машины на ходу
 	public float dropTime = 2f;
+	public float useDistance = 3.5f; //с какого расстояния можно сесть в машину
 	public Animator a;
 	public Renderer body_renderer;
 	public Transform weapon_bon;
@@ -22,6 +23,7 @@ public class GTA_Controller : MonoBehaviour
 	public Mission0 mis0;
 	Fight_Melee scr_Fight_Melee;
 	UI_element scr_UI_element;
+	select_control scr_select_control;
 
 	//патронов в обойме ствола N (слоты 1..7), как при покупке
 	static readonly int[] clipSize = { 0, 12, 30, 8, 6, 30, 30, 1 };
@@ -39,6 +41,7 @@ public class GTA_Controller : MonoBehaviour
 	void Start()
 	{
 		scr_UI_element = Camera.main.GetComponent<UI_element>();
+		scr_select_control = Camera.main.GetComponent<select_control>();
 		// патроны, купленные в меню, заряжаются при входе в игру
 		for (int n = 1; n < clipSize.Length; n++)
 			if (Owned(n))
@@ -50,6 +53,8 @@ public class GTA_Controller : MonoBehaviour
 	{
 		if (update_ammo)
 			Update_Ammo();
+		if (scr_select_control)
+			Near_Car();
 
 		if (Input.GetKeyDown(KeyCode.Space))
 			JUMP = true;
@@ -74,6 +79,17 @@ public class GTA_Controller : MonoBehaviour
 		bool melee = scr_Fight_Melee && scr_Fight_Melee.Target && scr_Fight_Melee.Target != gameObject;
 		scr_UniCharacterControl.Move(move, false, JUMP, IS_AIMING || melee, lookPos);
 		JUMP = false;
+	}
+
+	//пешком рядом с машиной: её занимает кнопка USE (select_control.button_USE)
+	void Near_Car()
+	{
+		GameObject near = null;
+		foreach (CarControl car in FindObjectsOfType<CarControl>())
+			if (Vector3.Distance(car.transform.position, transform.position) < useDistance)
+				near = car.gameObject;
+		scr_select_control.control_object = near;
+		scr_select_control.button_use.SetActive(near != null);
 	}
 
 	//следующий купленный ствол; после последнего - снова кулаки

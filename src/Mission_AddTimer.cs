@@ -28,7 +28,7 @@ public class Mission_AddTimer : MonoBehaviour
 		if (!gameObject.activeInHierarchy || !scr_Mission_Controller || !scr_Mission_Controller.scr_select_control)
 			return;
 		GameObject car = scr_Mission_Controller.scr_select_control.control_object;
-		bool isDriven = car && other.transform.IsChildOf(car.transform);
+		bool isDriven = car && scr_Mission_Controller.scr_select_control.state_USE == 1 && other.transform.IsChildOf(car.transform);
 		if (other.tag != "Player" && !isDriven)
 			return;
 
