@@ -32,7 +32,7 @@ public static class Prefabs
 	{
 		if (Player)
 			return;
-		Arrow = P(null, "Arrow", g => g.AddComponent<SpriteRenderer>());
+		Arrow = P(null, "Arrow", g => g.AddComponent<SpriteRenderer>().material = new Material((Shader)null));
 		Pointer = P("Prefabs/Missions/Steal/Pointer", null, g => g.AddComponent<Look_at>());
 		Trail = P(null, "Trail", g => Add<TrailInstance>(g, t =>
 		{
@@ -162,6 +162,7 @@ public static class Prefabs
 			f.power_punch = type == HumanType.Player ? 25 : 12;
 			f.power_kick = type == HumanType.Player ? 35 : 18;
 			f.audio_Hit = new[] { new AudioClip() };
+			f.isCanPunch = true;
 		});
 		Add<AimPoser>(g, p => p.poses = Poses(capitalPoses));
 		g.AddComponent<MeleeClip>();

@@ -120,7 +120,7 @@ public static class Program
 				Show(Find(a, 1));
 				break;
 			case "get":
-				Console.WriteLine(a.Length < 3 ? "get OBJECT COMPONENT.MEMBER" : a[1] + " " + a[2] + " = " + Format(Get(a[1], a[2])));
+				Console.WriteLine(a.Length < 3 ? "get OBJECT COMPONENT.MEMBER" : (a[1] == "-" ? "" : a[1] + " ") + a[2] + " = " + Format(Get(a[1], a[2])));
 				break;
 			case "prefs":
 				Console.WriteLine(string.Join(" ", Keys().Where(PlayerPrefs.HasKey).Select(key => key + "=" + PlayerPrefs.GetInt(key))));

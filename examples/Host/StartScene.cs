@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	static readonly Vector3 StartSpawn = V(0, 0, 0);
+	static readonly Vector3 StartSpawn = V(20, 0, 20);
 
 	static void StartScene()
 	{
@@ -44,7 +44,7 @@ public static partial class Scenes
 		});
 		Fill(cam.GetComponent<Mission0Start>(), cam.transform);
 
-		GameObject exit = Go("Transition", null, V(0, 0, 40), typeof(transition_t0_scene));
+		GameObject exit = Go("Transition", null, StartSpawn + V(0, 0, 40), typeof(transition_t0_scene));
 		Box(exit, 4f, true);
 	}
 
@@ -110,7 +110,7 @@ public static partial class Scenes
 		Go("helpTransform", null, spawn);
 		Go("RadarCamera", null, spawn + V(0, 100, 0), typeof(Camera));
 		Go("radarBG", null, spawn + V(0, 49, 0));
-		return Add<Radar>(Go("Radar", null, spawn + V(0, 50, 0)), r =>
+		Radar radar = Add<Radar>(Go("Radar", null, spawn + V(0, 50, 0)), r =>
 		{
 			r.arrowPrefab = Prefabs.Arrow;
 			r.radarType = Radar.RadarType.Rectangle;
@@ -123,5 +123,7 @@ public static partial class Scenes
 			r.posX = 0.02f;
 			r.posY = 0.02f;
 		});
+		Fill(radar, radar.transform, "mainTarget");
+		return radar;
 	}
 }
