@@ -24,6 +24,7 @@ public class StartGame : MonoBehaviour
 		Player.name = "Local_Player"; //CarControl finds the player by this name
 		GetComponent<select_control> ().player = Player;
 		GetComponent<select_control> ().GTA_Controller_scr = Player.GetComponent<GTA_Controller> ();
+		GetComponent<UI_element> ().player = Player.transform; //characters read it after one physics step, before find_scr's wait ends
 		GetComponent<UI_element> ().StartCoroutine ("find_scr");
 	}
 

@@ -35,8 +35,9 @@ public static partial class Scenes
 
 		// The endless jobs on the mission controller, their markers and waypoints (inactive until a job shows them).
 		GameObject mc = Go("Mission_Controller", null, C);
-		Mission_AddTimer joe = Marker("Crazy_Joe", C + V(10, 0, 10), true);
-		joe.Mission = -1;
+		Mission_AddTimer joe = Marker("Crazy_Joe", C + V(-10, 0, 20), true);
+		Mission_AddTimer pizza = Marker("Pizza_start", C + V(10, 0, 10), true);
+		pizza.Mission = -1;
 		Mission_Controller con = Add<Mission_Controller>(mc, m =>
 		{
 			m.Crazy_Joe_Mission_RT = joe._RadarTarget;
@@ -49,7 +50,7 @@ public static partial class Scenes
 		{
 			p.Waypoints = Array.ConvertAll(Loop(40), w => Earth("Pizza_waypoint", w, true)._RadarTarget);
 			p.RadarTarget_finishPoint = Earth("Pizza_finish", C + V(10, 0, 20), false)._RadarTarget;
-			p.RadarTarget_startPoint = joe._RadarTarget;
+			p.RadarTarget_startPoint = pizza._RadarTarget;
 		});
 		Add<Mission_Medic_infin>(mc, p =>
 		{

@@ -122,6 +122,12 @@ public static class Program
 			case "get":
 				Console.WriteLine(a.Length < 3 ? "get OBJECT COMPONENT.MEMBER" : (a[1] == "-" ? "" : a[1] + " ") + a[2] + " = " + Format(Get(a[1], a[2])));
 				break;
+			case "set":
+				// Inspector edits a real player makes by hand: a slider dragged, a toggle ticked, a car chosen.
+				if (a.Length < 4)
+					throw new Exception("set OBJECT COMPONENT.MEMBER VALUE");
+				Set(a[1], a[2], Rest(line, 3));
+				break;
 			case "prefs":
 				Console.WriteLine(string.Join(" ", Keys().Where(PlayerPrefs.HasKey).Select(key => key + "=" + PlayerPrefs.GetInt(key))));
 				break;
@@ -259,6 +265,31 @@ public static class Program
 			type = cur == null ? null : cur.GetType();
 		}
 		return cur;
+	}
+
+	static void Set(string objectName, string path, string value)
+	{
+		int dot = path.LastIndexOf('.');
+		object owner = dot < 0 ? null : path.IndexOf('.') == dot ? Lookup(objectName)?.GetComponent(path.Substring(0, dot)) : Get(objectName, path.Substring(0, dot));
+		if (owner == null && dot >= 0 && objectName != "-")
+			throw new Exception(objectName + " has no " + path.Substring(0, dot));
+		string name = path.Substring(dot + 1);
+		const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+		Type type = owner != null ? owner.GetType() : FindType(path.Substring(0, dot));
+		FieldInfo f = type?.GetField(name, all);
+		PropertyInfo p = f == null ? type?.GetProperty(name, all) : null;
+		Type t = f != null ? f.FieldType : p?.PropertyType;
+		if (t == null)
+			throw new Exception("no member " + path);
+		object v = value == "null" ? null
+			: t == typeof(GameObject) ? Lookup(value)
+			: typeof(Component).IsAssignableFrom(t) ? (object)Lookup(value)?.GetComponent(t)
+			: t.IsEnum ? Enum.Parse(t, value, true)
+			: Convert.ChangeType(value, t, Inv);
+		if (f != null)
+			f.SetValue(owner, v);
+		else
+			p.SetValue(owner, v);
 	}
 
 	static Type FindType(string name)

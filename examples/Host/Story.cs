@@ -89,7 +89,7 @@ public static class Story
 			m.bigBoss = Mark(g, "bigBoss", C + V(44, 0, 44));
 			m.playerPos = Mark(g, "playerPos", C + V(38, 0, 40));
 			m.ak47 = Prefabs.LootAk47;
-			m.carPos = Mark(g, "carPos", C + V(-10, 0, 5));
+			m.carPos = Mark(g, "carPos", C + V(-5, 0, 5));
 			m.car = Prefabs.Car;
 		}));
 		M("2", g => Add<Mission2>(g, m =>
@@ -101,7 +101,7 @@ public static class Story
 		{
 			m.Points = Points(g, new[] { C + V(30, 0, -30), C + V(34, 0, -30), C + V(-30, 0, -30) }, new[] { "Step1", "Step2", "Step3" });
 			m.ComicsPrefabs = Comics(1);
-			m.carPos = Mark(g, "carPos", C + V(-10, 0, 5));
+			m.carPos = Mark(g, "carPos", C + V(-5, 0, 5));
 			m.girlPos = Mark(g, "girlPos", C + V(36, 0, -30));
 			m.carPrefab = Prefabs.Car;
 			m.girlPrefab = Prefabs.Girl;
@@ -111,7 +111,7 @@ public static class Story
 			m.Points = Points(g, new[] { C + V(30, 0, 30), C + V(40, 0, 30), C + V(-30, 0, 30) }, new[] { "Step1", "Step3", "Step4" });
 			m.ComicsPrefabs = Comics(1);
 			m.enemies = Enemies(g, 4, C + V(45, 0, 35));
-			m.carPos = Mark(g, "carPos", C + V(-10, 0, 5));
+			m.carPos = Mark(g, "carPos", C + V(-5, 0, 5));
 			m.girlPos = Mark(g, "girlPos", C + V(32, 0, 32));
 			m.carPrefab = Prefabs.Car;
 			m.girlPrefab = Prefabs.Girl;
@@ -127,7 +127,7 @@ public static class Story
 				Calls(g, new[] { p }, new[] { "Step2" });
 				m.randomPoints[i] = Off(p.gameObject);
 			}
-			m.carPos = Mark(g, "carPos", C + V(-10, 0, 5));
+			m.carPos = Mark(g, "carPos", C + V(-5, 0, 5));
 			m.girlPos = Mark(g, "girlPos", C + V(22, 0, 40));
 			m.carPrefab = Prefabs.Car;
 			m.girlPrefab = Prefabs.Girl;

@@ -37,6 +37,7 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { Check(); return tr; } }
+		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfField; } }
 
 		public bool activeInHierarchy
