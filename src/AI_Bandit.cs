@@ -41,6 +41,7 @@ public class AI_Bandit : MonoBehaviour
 		anim = this.GetComponent<Animator>();
 		myTransform = this.GetComponent<Transform>();
 		aimPoser = GetComponent<AimPoser>();
+		Player = Camera.main.GetComponent<StartGame>().Player; // the player is spawned at run time, so the scene can't reference it
 
 		ImportWeapon();
 	}

@@ -16,7 +16,7 @@ public static partial class Scenes
 		Localization loc = cam.GetComponent<Localization>();
 		UI_element ui = cam.GetComponent<UI_element>();
 		// In the city the next button closes comic pages (start_scene's comic wires it itself).
-		loc.ButtonNext.onClick.AddListener(loc.ButtonMessage);
+		Engine.Wire(loc.ButtonNext.onClick, loc.ButtonMessage);
 
 		// Story missions: the marker for the saved MissionPoint starts the saved mission number.
 		Missions missions = Add<Missions>(Go("Missions", null, C), m =>

@@ -95,6 +95,9 @@ public static partial class Scenes
 		Fill(sg, cam.transform);
 
 		sc.radar = radar;
+		// The USE button is select_control's button_use; a click gets in or out (Mission_Controller adds its listener).
+		sc.button_use = ui.button_USE.gameObject;
+		Engine.Wire(ui.button_USE.onClick, sc.button_USE);
 		sc.resp = Go("resp", null, spawn + V(-20, 0, 0));
 		sc.copResp = Go("copResp", null, spawn);
 		for (int i = 0; i < 4; i++)
@@ -107,7 +110,6 @@ public static partial class Scenes
 
 	static Radar RadarObjects(Vector3 spawn)
 	{
-		Go("helpTransform", null, spawn);
 		Go("RadarCamera", null, spawn + V(0, 100, 0), typeof(Camera));
 		Go("radarBG", null, spawn + V(0, 49, 0));
 		Radar radar = Add<Radar>(Go("Radar", null, spawn + V(0, 50, 0)), r =>
@@ -123,6 +125,8 @@ public static partial class Scenes
 			r.posX = 0.02f;
 			r.posY = 0.02f;
 		});
+		// The radar aims edge arrows from here, so it moves with the radar.
+		Go("helpTransform", radar.transform);
 		Fill(radar, radar.transform, "mainTarget");
 		return radar;
 	}

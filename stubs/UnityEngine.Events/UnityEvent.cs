@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events (Unity can't be had here): events holding runtime listeners.
+// Stand-in for UnityEngine.Events (Unity can't be had here): events holding runtime and inspector-wired listeners.
 using System;
 using System.Collections.Generic;
 
@@ -12,8 +12,20 @@ namespace UnityEngine.Events
 	{
 		// Runtime listeners are not serialized in Unity, so a copied event starts without them.
 		[NonSerialized] List<Delegate> listeners;
+		// Calls wired in the inspector (Engine.Wire): Unity runs them first, and RemoveAllListeners leaves them.
+		[NonSerialized] internal List<Delegate> persistent;
 
 		internal List<Delegate> Listeners { get { return listeners ?? (listeners = new List<Delegate>()); } }
+
+		// A copy, so a listener may add or remove listeners while being called.
+		internal Delegate[] Calls()
+		{
+			List<Delegate> all = new List<Delegate>();
+			if (persistent != null)
+				all.AddRange(persistent);
+			all.AddRange(Listeners);
+			return all.ToArray();
+		}
 
 		public void RemoveAllListeners() { Listeners.Clear(); }
 	}
@@ -23,10 +35,9 @@ namespace UnityEngine.Events
 	{
 		public void AddListener(UnityAction call) { Listeners.Add(call); }
 
-		// A copy, so a listener may add or remove listeners while being called.
 		public void Invoke()
 		{
-			foreach (UnityAction a in Listeners.ToArray())
+			foreach (UnityAction a in Calls())
 				a();
 		}
 	}
@@ -38,7 +49,7 @@ namespace UnityEngine.Events
 
 		public void Invoke(T0 arg0)
 		{
-			foreach (UnityAction<T0> a in Listeners.ToArray())
+			foreach (UnityAction<T0> a in Calls())
 				a(arg0);
 		}
 	}

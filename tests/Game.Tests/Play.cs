@@ -13,7 +13,9 @@ public static class Play
 	public static void Load(string scene, bool keepPrefs = false)
 	{
 		Engine.Reset();
-		Engine.PrefsFile = null;
+		// Setting the file reloads (clears) the saves, so only once: a test's own saves must survive.
+		if (Engine.PrefsFile != null)
+			Engine.PrefsFile = null;
 		if (!keepPrefs)
 			PlayerPrefs.DeleteAll();
 		Log.Clear();
