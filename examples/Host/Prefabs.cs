@@ -306,6 +306,8 @@ public static class Prefabs
 			a.speed_rotate = 5f;
 		});
 		Fill(ai, g.transform);
+		// He sights and fires from his hands, not from his feet.
+		g.transform.Find("Look_target").localPosition = g.transform.Find("start_point_ray").localPosition = V(0, 1.4f, 0.3f);
 		return g;
 	}
 }

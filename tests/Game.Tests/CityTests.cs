@@ -24,20 +24,18 @@ public class CityTests
 	}
 
 	[Fact]
-	public void HudShowsMoneyHealthWantedStarsArrestBarLootAndPrice()
+	public void HudShowsMoneyHealthArrestBarLootAndPrice()
 	{
 		UI_element ui = City(1000);
 		Assert.Equal("1000 $", ui.text_money.text);
 		Assert.False(ui.Button_add_HP.gameObject.activeSelf);
 
 		UI_element.HP_player = 60;
-		UI_element.cop_level = 3.5f;
 		UI_element.arrest_level = 0.5f;
 		ui.text_buy_info.text = "Uzi";
 		Play.Frames(1);
 		Assert.Equal("60 HP", ui.text_HP_Player.text);
 		Assert.True(ui.Button_add_HP.gameObject.activeSelf);
-		Assert.Equal(0.504f, ui.image_indicator_cop.fillAmount);
 		Assert.True(ui.image_Arrest.gameObject.activeSelf);
 		Assert.InRange(ui.image_Arrest.fillAmount, 0.49f, 0.5f);
 		Assert.Equal("750 $", ui.text_price.text);
@@ -64,7 +62,7 @@ public class CityTests
 	}
 
 	[Fact]
-	public void WantedLevelIsClampedAndDecays()
+	public void WantedStarsAreClampedAndDecay()
 	{
 		UI_element ui = City();
 		// Far from the officers, who would otherwise raise the level again.
@@ -82,6 +80,7 @@ public class CityTests
 		UI_element.cop_level = 3f;
 		Play.Wait(1f);
 		Assert.InRange(UI_element.cop_level, 3f - 1.02f / 103f, 3f - 0.98f / 103f);
+		Assert.Equal(0.335f, ui.image_indicator_cop.fillAmount);
 		Assert.True(ui.radar.Cops);
 
 		// At one star a 30 s countdown: 15 s on the radar, then searching, then the level is gone.

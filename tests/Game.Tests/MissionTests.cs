@@ -314,8 +314,9 @@ public class MissionTests
 		{
 			PickOrDrop(stone.gameObject, 0.7f);
 			Assert.Equal(stone.gameObject, quarry.temp_pick_obj);
-			// Getting in is refused while carrying.
+			// With a stone in hand the prompt shows at the truck; getting in is refused.
 			Face(truck, 2.5f);
+			Assert.True(ik.anim_button_pick.GetBool("isPick"));
 			Use();
 			Assert.Equal(0, Control.state_USE);
 			PickOrDrop(truck, 2.5f);

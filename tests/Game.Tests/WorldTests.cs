@@ -71,7 +71,7 @@ public class WorldTests
 		joe.RemoveTarget();
 		Play.Frames(1);
 		Assert.DoesNotContain(joe.gameObject, radar.enemyTargets);
-		Assert.Null(joe.k);
+		Assert.True(joe.k == null);
 	}
 
 	// The mouse held down fires one trail per raycastRate from the hand to the hit; each fades and goes.
@@ -168,6 +168,13 @@ public class WorldTests
 		PlayerPrefs.DeleteAll();
 		Play.Load("start_scene", true);
 		Play.Wait(6.2f);
+		// The tutorial's comic holds the game until its pages are read.
+		for (int i = 0; i < 10 && Time.timeScale == 0f; i++)
+		{
+			Play.One<Localization>().ButtonNext.onClick.Invoke();
+			Play.Wait(0.9f);
+		}
+		Assert.Equal(1f, Time.timeScale);
 		GameObject exit = Play.Find("Transition");
 		Player.transform.position = exit.transform.position;
 		Play.Frames(3);
