@@ -47,7 +47,7 @@ public class testIK : MonoBehaviour
 		}
 		if (lastPose.name == "Left")
 		{
-			animator.SetFloat("Direction", 120);
+			animator.SetFloat("Direction", -120);
 		}
 	}
 

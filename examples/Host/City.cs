@@ -61,9 +61,9 @@ public static partial class Scenes
 		Add<Missions_TorveVel>(mc, p => p.Stones = Array.ConvertAll(new[] { V(30, 0, -10), V(31, 0, -10), V(32, 0, -10) },
 			s => Off(Stone(Go("Stone", null, C + s))).GetComponent<RadarTarget>()));
 
-		// Parked cars the jobs start from, a police car on patrol.
+		// Parked cars the jobs start from (off the walkers' rounds), a police car on patrol.
 		foreach (string n in new[] { "Car_medic", "Car_taxi", "Car_player_6" })
-			Vehicle(Go(n, null, C + V(8, 0, n == "Car_medic" ? 0 : n == "Car_taxi" ? -6 : -12), typeof(RadarTarget)), false, null);
+			Vehicle(Go(n, null, C + V(8, 0, n == "Car_medic" ? 0 : n == "Car_taxi" ? -6 : -18), typeof(RadarTarget)), false, null);
 		Vehicle(Go("Car_police", null, C + V(30, 0, 30)), true, Loop(30));
 
 		// Walkers, an officer on foot of each kind, an old-style pedestrian and an armed bandit (its Player is set by

@@ -17,7 +17,7 @@ public class MissionTests
 		PlayerPrefs.SetInt("Miss_State", 1);
 		if (missionNumber > 0)
 			PlayerPrefs.SetInt("MissionNumber", missionNumber);
-		IK_Manager.current_is_stealing = false;
+		IK_Manager.current_is_stealing = false; // a static: a test ending with a box in hand would block the car
 		Play.Load("testlevel", true);
 		Play.Frames(30);
 	}

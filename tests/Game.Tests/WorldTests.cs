@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -12,7 +11,7 @@ public class WorldTests
 	{
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.SetInt("Miss_State", 1);
-		IK_Manager.current_is_stealing = false;
+		IK_Manager.current_is_stealing = false; // a static: a test ending with a box in hand would block the car
 		Play.Load("testlevel", true);
 		Play.Frames(30);
 	}
