@@ -26,7 +26,7 @@ public class StartSceneTests
 	}
 
 	// 8-2-4-8 on the fight buttons; each of the first three links slows time and names the next button.
-	static void Combo(params string[] next)
+	static void Combo()
 	{
 		int[] buttons = { 8, 2, 4, 8 };
 		for (int i = 0; i < 4; i++)
@@ -36,7 +36,7 @@ public class StartSceneTests
 			if (i < 3)
 			{
 				Assert.Equal(0.3f, Time.timeScale);
-				Assert.Equal(next[i], Play.Get<Text>("MissionText").text);
+				Assert.Equal(Localization.GameText[0][12 + i], Play.Get<Text>("MissionText").text);
 			}
 		}
 	}
@@ -120,7 +120,7 @@ public class StartSceneTests
 		Play.Wait(1.3f);
 		Assert.True(UI.Fight_panel.activeSelf);
 		Assert.Equal(Localization.GameText[0][11], task.text);
-		Combo(Localization.GameText[0][12], Localization.GameText[0][13], Localization.GameText[0][14]);
+		Combo();
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(Localization.GameText[0][15], task.text);
 
@@ -152,7 +152,7 @@ public class StartSceneTests
 		Play.Wait(0.3f);
 		Text task = Play.Get<Text>("MissionText");
 		Assert.Equal(Localization.GameText[0][11], task.text);
-		Combo(Localization.GameText[0][12], Localization.GameText[0][13], Localization.GameText[0][14]);
+		Combo();
 		Assert.Equal(Localization.GameText[0][16], task.text);
 	}
 
