@@ -66,8 +66,8 @@ public static partial class Scenes
 			Vehicle(Go(n, null, C + V(8, 0, n == "Car_medic" ? 0 : n == "Car_taxi" ? -6 : -18), typeof(RadarTarget)), false, null);
 		Vehicle(Go("Car_police", null, C + V(30, 0, 30)), true, Loop(30));
 
-		// Walkers, an officer on foot of each kind, an old-style pedestrian and an armed bandit (its Player is set by
-		// nobody, so it waits inactive).
+		// Walkers, an officer on foot of each kind, an old-style pedestrian and an armed bandit (it waits inactive in
+		// its group until a test lets it loose).
 		Human(Go("Pedestrian_male", null, C + V(-10, 0, -10)), HumanType.Pedestrian, Sex.male, Loop(10));
 		Human(Go("Pedestrian_female", null, C + V(10, 0, -10)), HumanType.Pedestrian, Sex.female, Loop(10));
 		Human(Go("Cop", null, C + V(-10, 0, 10)), HumanType.Cop, Sex.male, Loop(12));
@@ -77,11 +77,12 @@ public static partial class Scenes
 		Add<TSNavigation>(old, n => n.waypoints = Array.ConvertAll(Loop(14), p => new TSNavigation.Waypoint { point = p }));
 		old.AddComponent<TSTrafficAI>();
 		Fill(Add<PedestrianController>(old, w => w.loot = LootMoney), old.transform);
-		GameObject bandit = Off(Human(Go("Bandit", null, C + V(25, 0, -25)), HumanType.Bandit, Sex.male, null, true));
+		GameObject bandit = Off(Human(Go("Bandit", Go("Bandits", null).transform, C + V(25, 0, -25)), HumanType.Bandit, Sex.male, null, true));
 		GameObject gun = Go("WeaponObj", bandit.transform, V(0.3f, 1.3f, 0.3f), typeof(GTA_WeaponManager));
 		Go("muzzle", gun.transform, V(0, 0, 0.3f));
 		Add<AI_Bandit>(bandit, b =>
 		{
+			b.actionState = CharacterActionStates.patrol;
 			b.weapon = CharacterWeapon.pistol;
 			b.WeaponObj = gun;
 			b.decalPrefab = Decal;

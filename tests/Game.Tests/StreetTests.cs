@@ -325,4 +325,26 @@ public class StreetTests
 		Assert.Equal(100f, walker.HP_enemy);
 		Assert.InRange(Vector3.Distance(old.transform.position, Play.One<select_control>().resp.transform.position), 0f, 1f);
 	}
+
+	[Fact]
+	public void ArmedBanditOnPatrolTurnsOnThePlayerShootsAndDies()
+	{
+		GameObject player = City();
+		GameObject bandit = Play.Find("Bandit");
+		bandit.transform.position = player.transform.position + player.transform.forward * 8f;
+		bandit.transform.rotation = player.transform.rotation;
+		int hp = UI_element.HP_player;
+		bandit.SetActive(true);
+		// Shots spread at random; within 10 s some find the player.
+		for (int i = 0; i < 20 && UI_element.HP_player == hp; i++)
+			Play.Wait(0.5f);
+		Assert.Equal(CharacterActionStates.attack, bandit.GetComponent<AI_Bandit>().actionState);
+		Assert.Equal(player.transform, bandit.GetComponent<AICharacterControl>().target);
+		Assert.True(UI_element.HP_player < hp, "the bandit's shots hurt the player");
+
+		bandit.SendMessage("ApplyDamage", 100f);
+		Play.Frames(1);
+		Assert.Equal(AICharacterControl.MStates.Dead, bandit.GetComponent<AICharacterControl>().MoveState);
+		Assert.False(bandit.GetComponent<Collider>().enabled);
+	}
 }
