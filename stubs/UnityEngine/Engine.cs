@@ -132,6 +132,7 @@ namespace UnityEngine
 			fixedSteps = eofCount = assetBuild = building = 0;
 			Time.Clear();
 			Input.Clear();
+			Random.Seed(0);
 			Application.loadedLevelName = "";
 		}
 

@@ -46,6 +46,9 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random();
 
+		// Engine.Reset starts every run from the same sequence, so a run can be repeated.
+		internal static void Seed(int seed) { rng = new System.Random(seed); }
+
 		// Float range includes max; int range excludes it (and returns min when they match).
 		public static float Range(float min, float max) { return min + (max - min) * value; }
 		public static int Range(int min, int max)
