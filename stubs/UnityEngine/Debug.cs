@@ -4,7 +4,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Write(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Engine.Write("Warning: " + message); }
 		public static void LogError(object message) { Engine.Write("Error: " + message); }
 
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }

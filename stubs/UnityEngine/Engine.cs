@@ -15,7 +15,6 @@ namespace UnityEngine
 			public MonoBehaviour target;
 			public string method;
 			public double due;
-			public float repeat;
 		}
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -103,7 +102,7 @@ namespace UnityEngine
 				string name = pendingLoad;
 				pendingLoad = null;
 				foreach (var g in objects.ToArray())
-					if (!g.asset && !g.destroyed && !g.keep && g.tr.parentT == null) DestroyNow(g);
+					if (!g.asset && !g.destroyed && g.tr.parentT == null) DestroyNow(g);
 				LoadScene(name, () =>
 				{
 					if (SceneBuilder != null) SceneBuilder(name);
@@ -189,7 +188,6 @@ namespace UnityEngine
 			return b.started && !b.destroyed && b.enabledField && !b.go.asset && b.go.activeInHierarchy;
 		}
 
-		// ---- life cycle ----
 
 		static void RunStarts()
 		{
@@ -252,7 +250,6 @@ namespace UnityEngine
 
 		internal static void EnabledChanged(MonoBehaviour b) { if (b.awoken) Sync(b); }
 
-		// ---- script calls by name ----
 
 		static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
 
@@ -335,14 +332,12 @@ namespace UnityEngine
 				if (!invokes.Contains(i)) continue;
 				if (i.target.destroyed) { invokes.Remove(i); continue; }
 				if (Time.t < i.due - 1e-6) continue;
-				if (i.repeat > 0f) i.due += i.repeat;
-				else invokes.Remove(i);
+				invokes.Remove(i);
 				if (!Phase(i.target, i.method, null))
 					Debug.LogError("Trying to Invoke method: " + i.target.GetType().Name + "." + i.method + " couldn't be called.");
 			}
 		}
 
-		// ---- coroutines ----
 
 		internal static Coroutine StartRoutine(MonoBehaviour b, IEnumerator r, string method)
 		{
@@ -454,7 +449,6 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 		}
 
-		// ---- destruction ----
 
 		static void RunDestroys()
 		{
@@ -518,7 +512,6 @@ namespace UnityEngine
 			c.destroyed = true;
 		}
 
-		// ---- Instantiate ----
 
 		internal static Object Clone(Object original, bool pose, Vector3 pos, Quaternion rot)
 		{

@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> comps = new List<Component>();
 		internal Transform tr;
-		internal bool activeSelfField = true, asset, keep, dying;
+		internal bool activeSelfField = true, asset, dying;
 		internal readonly int serial;
 		public string tag = "Untagged";
 		public int layer;
@@ -164,18 +164,6 @@ namespace UnityEngine
 			Check();
 			if (!Engine.Message(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			Check();
-			bool got = false;
-			foreach (var t in GetComponentsInChildren<Transform>()) got |= Engine.Message(t.go, methodName, parameter);
-			if (!got && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
 
 		public static GameObject Find(string name)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's MonoBehaviour (Unity can't be had here): coroutines, Invoke, print.
+// Stand-in for UnityEngine's MonoBehaviour (Unity can't be had here): coroutines and Invoke.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -38,23 +38,14 @@ namespace UnityEngine
 
 		public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.Stop(routine); }
 
-		public void StopAllCoroutines() { foreach (var c in routines.ToArray()) Engine.Stop(c); }
-
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		public void Invoke(string methodName, float time)
 		{
-			Engine.invokes.Add(new Engine.Invocation { target = this, method = methodName, due = Time.t + time, repeat = repeatRate });
+			Engine.invokes.Add(new Engine.Invocation { target = this, method = methodName, due = Time.t + time });
 		}
 
 		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.target == (object)this); }
 
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.target == (object)this && i.method == methodName); }
 
-		public bool IsInvoking() { return Engine.invokes.Exists(i => i.target == (object)this); }
-
-		public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.target == (object)this && i.method == methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
 			set { if (this is Component c) c.go.name = value; else m_name = value; }
 		}
 
-		public int GetInstanceID() { return id; }
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
@@ -49,14 +48,6 @@ namespace UnityEngine
 		{
 			if (IsNull(obj)) return;
 			Engine.pendingDestroys.Add(new KeyValuePair<Object, double>(obj, Time.t + t));
-		}
-
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
-
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject go = target as GameObject ?? (target as Component)?.go;
-			if (go != null) go.transform.root.gameObject.keep = true;
 		}
 
 		public static Object Instantiate(Object original) { return Engine.Clone(original, false, Vector3.zero, Quaternion.identity); }

@@ -101,7 +101,6 @@ namespace UnityEngine
 		internal void CopyLocal(Transform from) { lp = from.lp; lr = from.lr; ls = from.ls; }
 
 		public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
@@ -111,7 +110,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
 
 		public Transform Find(string name)
 		{
@@ -141,13 +139,6 @@ namespace UnityEngine
 			var q = Quaternion.Euler(eulers);
 			if (relativeTo == Space.Self) lr = lr * q;
 			else rotation = q * rotation;
-		}
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			var q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
 		}
 
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
