@@ -56,6 +56,9 @@ public static class Prefabs
 		LootMoney = Loot("Loot_money", l => l.money = true);
 		LootAmmo = Loot("Loot_ammo", l => l.ammunition = true);
 		LootAk47 = Loot("Loot_ak47", l => l.ak47 = true);
+		// Blank placeholders for the sounds the Wasted panel loads.
+		foreach (string s in new[] { "Sounds/Wasted/SlowMo", "Sounds/Wasted/Heart_BumpBump" })
+			Engine.Asset(s, new AudioClip { name = s.Substring(s.LastIndexOf('/') + 1) });
 		Comic = P(null, "Comic", g =>
 		{
 			g.AddComponent<RectTransform>();

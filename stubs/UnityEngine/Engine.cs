@@ -159,6 +159,9 @@ namespace UnityEngine
 			return root;
 		}
 
+		// A loose asset (a sound, a texture) for Resources.Load(path).
+		public static void Asset(string path, Object asset) { Resources.assets[path] = asset; }
+
 		internal static IEnumerable<T> Live<T>() where T : Component
 		{
 			for (int i = 0; i < objects.Count; i++)

@@ -342,6 +342,8 @@ public class CityTests
 		Play.Wait(1.2f);
 		Assert.Equal(0.3f, Time.timeScale);
 		Assert.False(ui.radar.gameObject.activeSelf);
+		AudioSource heart = Camera.main.transform.Find("Wasted_Heart").GetComponent<AudioSource>();
+		Assert.True(heart.isPlaying && heart.clip.name == "Heart_BumpBump");
 		Play.Wait(1f);
 		Assert.Equal(0.1f, Time.timeScale);
 		Assert.True(Camera.main.GetComponent<GrayscaleEffect>().enabled);
