@@ -111,7 +111,7 @@ public class Mission1 : MonoBehaviour {
 		Buddy.GetComponent<Animator>().SetBool("isStandup",false);
 		Buddy.tag = "Untagged";
 		player.transform.position = playerPos.transform.position;
-		player.transform.rotation = player.transform.rotation;
+		player.transform.rotation = playerPos.transform.rotation;
 
 		bigBoss.SetActive (false);
 

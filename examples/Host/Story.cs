@@ -88,6 +88,7 @@ public static class Story
 			m.Buddy = Off(Go("Buddy", g.transform, C + V(42, 0, 42), typeof(Animator)));
 			m.bigBoss = Mark(g, "bigBoss", C + V(44, 0, 44));
 			m.playerPos = Mark(g, "playerPos", C + V(38, 0, 40));
+			m.playerPos.transform.rotation = Quaternion.Euler(0, 90, 0);
 			m.ak47 = Prefabs.LootAk47;
 			m.carPos = Mark(g, "carPos", C + V(-5, 0, 5));
 			m.car = Prefabs.Car;

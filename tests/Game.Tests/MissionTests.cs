@@ -104,6 +104,7 @@ public class MissionTests
 		Next();
 		Assert.Equal(0, Control.state_USE);
 		Assert.True(m.Buddy.activeSelf);
+		Assert.InRange(Play.Find("Local_Player").transform.eulerAngles.y, 89f, 91f);
 		Assert.Equal(new[] { true, true, false, false }, m.enemies.Select(e => e.activeSelf));
 		// Each kill lets the next enemy in; the last one opens the way to the boss.
 		m.enemies[0].SendMessage("ApplyDamage", 100f);
