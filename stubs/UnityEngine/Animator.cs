@@ -8,9 +8,6 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal string name;
-		// Without clips every state counts as one second long, so this is the seconds played times speed.
-		internal float time;
-		public float normalizedTime { get { return time; } }
 		public bool IsName(string name) { return this.name == name; }
 	}
 
@@ -21,12 +18,12 @@ namespace UnityEngine
 		// One table for every parameter type: without a controller nothing says which name has which type.
 		readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
 		readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
-		readonly Dictionary<int, AnimatorStateInfo> states = new Dictionary<int, AnimatorStateInfo>();
 		readonly Vector3[] ikPosition = new Vector3[4];
 		readonly Quaternion[] ikRotation = new Quaternion[4];
 		readonly float[] ikPositionWeight = new float[4], ikRotationWeight = new float[4];
 		Vector3 lookAtPosition;
 		float[] lookAtWeights = new float[5];
+		AnimatorStateInfo state;
 
 		public void SetFloat(string name, float value) { parameters[name] = value; }
 		public void SetBool(string name, bool value) { parameters[name] = value ? 1f : 0f; }
@@ -35,40 +32,15 @@ namespace UnityEngine
 		public bool GetBool(string name) { return GetFloat(name) != 0f; }
 		public int GetInteger(string name) { return (int)GetFloat(name); }
 
-		// Play switches at once in Unity too, so the state is recorded per layer (-1 means the first);
-		// the default time restarts a new state and leaves one already playing where it is.
-		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-		{
-			AnimatorStateInfo s = GetCurrentAnimatorStateInfo(layer < 0 ? 0 : layer);
-			if (!float.IsInfinity(normalizedTime))
-				s.time = normalizedTime;
-			else if (s.name != stateName)
-				s.time = 0f;
-			s.name = stateName;
-			states[layer < 0 ? 0 : layer] = s;
-		}
+		// Play switches at once in Unity too, so the state last played is the current one.
+		public void Play(string stateName) { state.name = stateName; }
 
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-		{
-			AnimatorStateInfo s;
-			return states.TryGetValue(layerIndex, out s) ? s : default(AnimatorStateInfo);
-		}
-
-		internal override void InternalUpdate()
-		{
-			foreach (int layer in new List<int>(states.Keys))
-			{
-				AnimatorStateInfo s = states[layer];
-				s.time += Time.deltaTime * speed;
-				states[layer] = s;
-			}
-		}
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return state; }
 
 		// Transitions come from a controller's graph, which this stand-in has none of.
 		public bool IsInTransition(int layerIndex) { return false; }
 
 		public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
-		// Layer 0 always weighs 1 in Unity; the others start at 0.
 
 		public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { ikPosition[(int)goal] = goalPosition; }
 		public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { ikRotation[(int)goal] = goalRotation; }
