@@ -42,7 +42,6 @@ namespace UnityEngine
 		public static void SetAxis(string name, float v) { Input.axes[name] = v; }
 		public static void SetMouse(Vector3 pos, bool button0) { Input.mousePosition = pos; Input.Set(KeyCode.Mouse0, button0); }
 		public static void SetTouches(params Touch[] t) { Input.touchList = t ?? new Touch[0]; }
-		public static void SetScreen(int w, int h) { Screen.w = w; Screen.h = h; }
 		// An inspector-wired call of a scene's UI event (a persistent listener).
 		public static void Wire(UnityEngine.Events.UnityEvent e, UnityEngine.Events.UnityAction call) { (e.persistent ?? (e.persistent = new List<Delegate>())).Add(call); }
 

@@ -66,8 +66,7 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		internal static int w = 1920, h = 1080;
-		public static int width { get { return w; } }
-		public static int height { get { return h; } }
+		public static int width { get { return 1920; } }
+		public static int height { get { return 1080; } }
 	}
 }

@@ -139,7 +139,6 @@ namespace UnityEngine
 		internal bool grounded;
 
 		public float rpm { get { return spin; } }
-		public bool isGrounded { get { return grounded; } }
 
 		internal override Bounds WorldBounds() { return new Bounds(transform.position, Vector3.one * (2f * radius)); }
 	}

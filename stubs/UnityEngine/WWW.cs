@@ -32,7 +32,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isDone { get { return done; } }
 		public string error { get { return done ? failure : null; } }
 		public string text { get { return done ? body : ""; } }
 		public override bool keepWaiting { get { return !done; } }
