@@ -87,8 +87,8 @@ namespace UnityEngine
 				try { c.InternalUpdate(); }
 				catch (Exception e) { Report(e); }
 			}
-			foreach (var c in all.ToArray())
-				if (c is Animator a && a.enabledField && !a.destroyed && !a.go.asset && a.go.activeInHierarchy)
+			foreach (var a in new List<Animator>(Live<Animator>()))
+				if (a.enabledField)
 					foreach (var m in a.go.comps.ToArray())
 						if (m is MonoBehaviour mb && Runnable(mb)) Phase(mb, "OnAnimatorIK", 0);
 			Each("LateUpdate", null);
