@@ -27,7 +27,7 @@ public static class Program
 			else
 				scene = null;
 		}
-		if (scene == null || Array.Find(Scenes.Names, n => n.Equals(scene, StringComparison.OrdinalIgnoreCase)) == null)
+		if (scene == null || Scenes.Find(scene) == null)
 		{
 			Console.Error.WriteLine("usage: Host [--prefs FILE] SCENE   (SCENE: " + string.Join(", ", Scenes.Names) + ")");
 			return 2;
@@ -249,17 +249,10 @@ public static class Program
 			throw new Exception("no type " + parts[0]);
 		for (int i = 1; i < parts.Length; i++)
 		{
-			const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy;
-			FieldInfo f = null;
-			PropertyInfo p = null;
-			for (Type t = type; t != null && f == null && p == null; t = t.BaseType)
-			{
-				f = t.GetField(parts[i], all);
-				p = f == null ? t.GetProperty(parts[i], all) : null;
-			}
-			if (f == null && p == null)
+			MemberInfo m = Member(type, parts[i]);
+			if (m == null)
 				throw new Exception(type.Name + " has no member " + parts[i]);
-			cur = f != null ? f.GetValue(cur) : p.GetValue(cur);
+			cur = m is FieldInfo f ? f.GetValue(cur) : ((PropertyInfo)m).GetValue(cur);
 			if (cur == null && i < parts.Length - 1)
 				throw new Exception(parts[i] + " is null");
 			type = cur == null ? null : cur.GetType();
@@ -267,20 +260,34 @@ public static class Program
 		return cur;
 	}
 
+	// A field or property by name, private ones of base classes included.
+	static MemberInfo Member(Type type, string name)
+	{
+		const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy;
+		for (Type t = type; t != null; t = t.BaseType)
+		{
+			MemberInfo m = (MemberInfo)t.GetField(name, all) ?? t.GetProperty(name, all);
+			if (m != null)
+				return m;
+		}
+		return null;
+	}
+
 	static void Set(string objectName, string path, string value)
 	{
 		int dot = path.LastIndexOf('.');
-		object owner = dot < 0 ? null : path.IndexOf('.') == dot ? Lookup(objectName)?.GetComponent(path.Substring(0, dot)) : Get(objectName, path.Substring(0, dot));
-		if (owner == null && dot >= 0 && objectName != "-")
-			throw new Exception(objectName + " has no " + path.Substring(0, dot));
-		string name = path.Substring(dot + 1);
-		const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+		if (dot < 0)
+			throw new Exception("set OBJECT COMPONENT.MEMBER VALUE");
+		object owner = objectName == "-" ? null : Get(objectName, path.Substring(0, dot));
+		if (owner == null && objectName != "-")
+			throw new Exception(path.Substring(0, dot) + " is null");
 		Type type = owner != null ? owner.GetType() : FindType(path.Substring(0, dot));
-		FieldInfo f = type?.GetField(name, all);
-		PropertyInfo p = f == null ? type?.GetProperty(name, all) : null;
-		Type t = f != null ? f.FieldType : p?.PropertyType;
-		if (t == null)
+		MemberInfo m = type == null ? null : Member(type, path.Substring(dot + 1));
+		if (m == null)
 			throw new Exception("no member " + path);
+		FieldInfo f = m as FieldInfo;
+		PropertyInfo p = m as PropertyInfo;
+		Type t = f != null ? f.FieldType : p.PropertyType;
 		object v = value == "null" ? null
 			: t == typeof(GameObject) ? Lookup(value)
 			: typeof(Component).IsAssignableFrom(t) ? (object)Lookup(value)?.GetComponent(t)

@@ -9,10 +9,16 @@ public static partial class Scenes
 {
 	public static readonly string[] Names = { "menu", "start_scene", "testlevel" };
 
-	// Builds a scene by name (case-insensitive, as Unity loads them) and lets Application.LoadLevel come back here.
+	// A scene's own name, compared without regard to case as Unity loads them; null when there is none.
+	public static string Find(string name)
+	{
+		return Array.Find(Names, n => n.Equals(name, StringComparison.OrdinalIgnoreCase));
+	}
+
+	// Builds a scene by name and lets Application.LoadLevel come back here.
 	public static void Build(string name)
 	{
-		string scene = Array.Find(Names, n => n.Equals(name, StringComparison.OrdinalIgnoreCase));
+		string scene = Find(name);
 		Engine.SceneBuilder = Build;
 		if (scene == null)
 		{
