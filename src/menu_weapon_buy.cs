@@ -26,8 +26,9 @@ public class menu_weapon_buy : MonoBehaviour {
 		// An id of 0 means no click is pending, so a button passing 0 opens nothing.
 		if (_id_button != 0) {
 			if(!active_button) {
-				// id_operation becomes 1 once any of buy_gun_0 to buy_gun_6 is not 1. It is never
-				// set back to 0 here, so it stays 1 for this component.
+				// id_operation becomes 1 if any of buy_gun_0 to buy_gun_6 is not 1, worked out afresh
+				// for each click, since guns can be bought while the menu is open.
+				id_operation = 0;
 				for (int i = 0; i < 7; i++) {
 					
 					if(id_operation == 0) {

@@ -202,6 +202,14 @@ public class MenuTests
 		Assert.False(menu.Panel_MainMenu.activeSelf);
 		Assert.False(menu.Panel_Gun.activeSelf);
 		Assert.False(menu.Panel_Buttons.activeSelf);
+
+		// Every gun owned in the same visit (slot 0 as the city saves it, tester weapons): ammo now.
+		PlayerPrefs.SetInt("buy_gun_0", 1);
+		Play.Call("Menu", "game_weapon_add");
+		Play.Call("Menu", "id_weapon_button", button);
+		Play.Frames(1);
+		Assert.True(shop.Ammo_Panel.activeSelf);
+		Assert.False(shop.StarterKit_Panel.activeSelf);
 	}
 
 	[Fact]
