@@ -146,7 +146,8 @@ public class UI_element : MonoBehaviour
         medicine = Application.loadedLevelName == "start_scene" ? 1 : PlayerPrefs.GetInt("medicine");
         size_aim = 35f;
         timer_jump = 1.0f;
-        HP_player = 100;
+        // The tutorial starts hurt, so its medicine task can always be done.
+        HP_player = Application.loadedLevelName == "start_scene" ? 75 : 100;
         ammunition_HANDGUN = 0;
         ammunition_SUBMACHINEGUN = 0;
         ammunition_SHOTGUN = 0;

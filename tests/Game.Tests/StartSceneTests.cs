@@ -41,14 +41,6 @@ public class StartSceneTests
 		}
 	}
 
-	// The bandits' punches are random; one lands within a few seconds.
-	static void Hurt()
-	{
-		for (int i = 0; i < 1200 && UI_element.HP_player == 100; i++)
-			Play.Frames(1);
-		Assert.InRange(UI_element.HP_player, 75, 99);
-	}
-
 	[Fact]
 	public void IntroSpawnsThePlayerAndOpensTheTutorialAtItsEnd()
 	{
@@ -109,8 +101,8 @@ public class StartSceneTests
 		Assert.True(child == null);
 	}
 
-	// Combo 8-2-4-8 (each link named in turn, in slow motion), the medicine once the bandits have hurt the
-	// player, a Cactus Cola from the shop; then the reward and the city.
+	// Combo 8-2-4-8 (each link named in turn, in slow motion), the medicine (the player starts hurt, and
+	// may beat the bandits unhit), a Cactus Cola from the shop; then the reward and the city.
 	[Fact]
 	public void TutorialTeachesTheComboMedicineAndColaThenLoadsTheCity()
 	{
@@ -124,7 +116,6 @@ public class StartSceneTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(Localization.GameText[0][15], task.text);
 
-		Hurt();
 		Play.Call("MainCamera", "USE_medicine");
 		Assert.Equal(100, UI_element.HP_player);
 		Play.Wait(0.3f);
@@ -147,9 +138,8 @@ public class StartSceneTests
 	{
 		ToTheComic();
 		Next(7);
-		Hurt();
 		Play.Call("MainCamera", "USE_medicine");
-		Play.Wait(0.3f);
+		Play.Wait(1.3f);
 		Text task = Play.Get<Text>("MissionText");
 		Assert.Equal(Localization.GameText[0][11], task.text);
 		Combo();
