@@ -92,6 +92,8 @@ public class HP_Character : MonoBehaviour
 	
 	void ApplyDamage(float damage)
 	{
+		// The player's health is UI_element.HP_player (medicine and shots change it there).
+		if(isPlayer) curHP = UI_element.HP_player;
 		if(curHP > 0)
 		{
 

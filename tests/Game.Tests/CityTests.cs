@@ -173,7 +173,8 @@ public class CityTests
 			Play.Frames(1);
 		Assert.False(offer.activeSelf);
 
-		UI_element.HP_player = 40;
+		GameObject player = Player();
+		player.SendMessage("ApplyDamage", 60f);
 		Play.Frames(1);
 		Assert.Equal("1", ui.text_sum_add_hp.text);
 		Play.Call("MainCamera", "USE_medicine");
@@ -181,6 +182,9 @@ public class CityTests
 		Assert.Equal(100, UI_element.HP_player);
 		Assert.Equal(0, PlayerPrefs.GetInt("medicine"));
 		Assert.Equal("0", ui.text_sum_add_hp.text);
+		// The next blow starts from the healed health.
+		player.SendMessage("ApplyDamage", 9f);
+		Assert.Equal(91, UI_element.HP_player);
 		UI_element.HP_player = 40;
 		Play.Call("MainCamera", "USE_medicine");
 		Play.Frames(1);
