@@ -115,6 +115,9 @@ public class AICharacterControl : MonoBehaviour
     public IEnumerator SetTargets()
     {
         yield return new WaitForFixedUpdate();
+        // UI_element.player is the player himself; his fists take the opponent he picks.
+        if (isPlayer)
+            yield break;
 
         Player_Target = Camera.main.GetComponent<UI_element>().player;
         scr_Fight_Melee.SetTarget(Player_Target);

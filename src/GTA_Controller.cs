@@ -76,7 +76,7 @@ public class GTA_Controller : MonoBehaviour
 		}
 		scr_UniCharacterControl.movingСurSpeed = RUN_WALK ? scr_UniCharacterControl.advancedSettings.movingRunSpeed : scr_UniCharacterControl.advancedSettings.movingWalkSpeed;
 		// с кулаками стойка держится, пока выбран противник
-		bool melee = scr_Fight_Melee && scr_Fight_Melee.Target && scr_Fight_Melee.Target != gameObject;
+		bool melee = scr_Fight_Melee && scr_Fight_Melee.Target;
 		scr_UniCharacterControl.Move(move, false, JUMP, IS_AIMING || melee, lookPos);
 		JUMP = false;
 	}

@@ -35,8 +35,7 @@ public class Mission0 : MonoBehaviour
 		StartCoroutine(Step1());
 	}
 
-	// The comic stops time, so this waits until it is closed; by then the player's
-	// AICharacterControl has set its own targets and won't override the one given here.
+	// The comic stops time, so this waits until it is closed.
 	IEnumerator Step1()
 	{
 		yield return new WaitForSeconds(1f);

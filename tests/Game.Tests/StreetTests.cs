@@ -57,6 +57,10 @@ public class StreetTests
 	{
 		GameObject player = City();
 		UI_element ui = Play.One<UI_element>();
+		// With no opponent picked the fists hit no one, least of all the player.
+		Buttons("2");
+		Play.Wait(1f);
+		Assert.Equal(100, UI_element.HP_player);
 		HP_Character walker = Opponent(player, Play.Find("Pedestrian_female"), 1.1f).GetComponent<HP_Character>();
 		Fight_Melee fists = player.GetComponent<Fight_Melee>();
 		Assert.Equal(walker.gameObject, fists.Target);
