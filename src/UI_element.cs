@@ -359,6 +359,8 @@ public class UI_element : MonoBehaviour
         if (enable_add_loot)
         {
             pl_m = PlayerPrefs.GetInt("pl_m");
+            // Full alpha again, as the last message faded it out.
+            text_loot_info.CrossFadeAlpha(1f, 0f, false);
             if (pl_m != temp_pl_m)
             {
                 text_loot_info.gameObject.SetActive(true);

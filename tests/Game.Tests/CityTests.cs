@@ -314,7 +314,9 @@ public class CityTests
 		Assert.Equal(12, PlayerPrefs.GetInt("CLIP_GUN_1"));
 		Assert.Equal("+12 Glock 18 ammo", ui.text_loot_info.text);
 
-		// Money dropped in the street: 10 to 29 more, told in the message; untouched it lies 15 s.
+		// Money dropped in the street: 10 to 29 more, told in the message, shown again once the last one
+		// has faded; untouched it lies 15 s.
+		Play.Wait(3f);
 		Vector3 at = player.transform.position + Vector3.forward * 5f;
 		Object.Instantiate(Prefabs.LootMoney, at, Quaternion.identity);
 		GameObject left = (GameObject)Object.Instantiate(Prefabs.LootMoney, at + Vector3.right * 10f, Quaternion.identity);
@@ -324,6 +326,7 @@ public class CityTests
 		int got = PlayerPrefs.GetInt("pl_m") - 100;
 		Assert.InRange(got, 10, 29);
 		Assert.Equal("Money " + got + "$", ui.text_loot_info.text);
+		Assert.InRange(ui.text_loot_info.color.a, 0.9f, 1f);
 		Play.Wait(14f);
 		Assert.True(left != null);
 		Play.Wait(1.5f);
