@@ -133,6 +133,9 @@ public class Mission4 : MonoBehaviour {
 
     void StartEnemies(int botID)
     {
+        // Out-of-range ids are ignored, as in Mission1: the last kills ask for enemies past the end.
+        if (botID >= enemies.Length)
+            return;
         enemies[botID].SetActive(true);
         // Enemies receive these messages by name, so their scripts must define SetTarget and
         // SetAtack.
