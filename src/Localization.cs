@@ -352,6 +352,9 @@ public class Localization : MonoBehaviour {
 		game_quit = LanguageManager.Instance.GetTextValue("menu_menu");
 		game_next = LanguageManager.Instance.GetTextValue("game_next");
 		game_combos = LanguageManager.Instance.GetTextValue("game_combos");
+		Text_Timer = LanguageManager.Instance.GetTextValue("game_timer");
+		Text_lvl_mission = LanguageManager.Instance.GetTextValue("game_level");
+		Text_Free_Place = LanguageManager.Instance.GetTextValue("game_free_place");
 
 		for (int i=0; i<=10; i++)
 		{

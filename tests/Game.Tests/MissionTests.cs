@@ -148,6 +148,7 @@ public class MissionTests
 			Play.Wait(0.5f);
 		}
 		Next();
+		Assert.False(Play.Logged("Exception"), string.Join("\n", Play.Log));
 		Assert.Equal(next, PlayerPrefs.GetInt("MissionNumber"));
 		Assert.Equal(pay, PlayerPrefs.GetInt("pl_m"));
 		Play.Wait(3.1f);
@@ -165,7 +166,7 @@ public class MissionTests
 		Play.Call("Mission_Controller", "Button_Briefing_Stop");
 		Play.Frames(2);
 		Assert.Equal(Localization.mission_task[2] + " 1", Con.Text_Message.text);
-		Assert.Equal(" 3", Con.Text_Free_Place.text);
+		Assert.Equal("Free places: 3", Con.Text_Free_Place.text);
 
 		// Level 1: one box, carried to the pizza car and put in.
 		GameObject box = GameObject.FindGameObjectsWithTag("Steal").Single();
@@ -232,14 +233,14 @@ public class MissionTests
 		Assert.False(medic.Waypoint_Finish.gameObject.activeSelf);
 
 		Enter(medic.Waypoints.Single(w => w.gameObject.activeSelf).gameObject);
-		Assert.Equal(" 2", Con.Text_Free_Place.text);
+		Assert.Equal("Free places: 2", Con.Text_Free_Place.text);
 		Assert.Equal("+10 sec", Con.Text_Infin_addTime.text);
 		Assert.True(medic.Waypoint_Finish.gameObject.activeSelf);
 		Enter(medic.Waypoint_Finish.gameObject);
 		// One patient pays 10 + 1.4 a level, at the level just reached (2): 12.8, cut to 12.
 		Assert.Equal(12, PlayerPrefs.GetInt("pl_m"));
 		Assert.Equal("+12 $", Con.Text_Infin_addMoney.text);
-		Assert.Equal(" 2", Con.Text_lvl_mission.text);
+		Assert.Equal("Level: 2", Con.Text_lvl_mission.text);
 		Assert.Equal(2, medic.Waypoints.Count(w => w.gameObject.activeSelf));
 
 		Use();
