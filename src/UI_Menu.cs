@@ -126,9 +126,6 @@ public class UI_Menu : MonoBehaviour
 			PlayerPrefs.SetInt ("slider_traffic_density_value", 35);
 			slider_traffic_density_value = PlayerPrefs.GetInt ("slider_traffic_density_value");
 		}
-		slider_traffic_density.minValue = 20;
-		slider_traffic_density.maxValue = 100;
-		slider_traffic_density.value = slider_traffic_density_value;
 		
 		slider_distance_renderer_value = PlayerPrefs.GetInt ("slider_distance_renderer_value");
 		// Same unset rule, with a default of 25, which is also the slider minimum.
@@ -136,6 +133,10 @@ public class UI_Menu : MonoBehaviour
 			PlayerPrefs.SetInt ("slider_distance_renderer_value", 25);
 			slider_distance_renderer_value = PlayerPrefs.GetInt ("slider_distance_renderer_value");
 		}
+		// Both are read before a slider is set: a slider's change saves both (OnSliderDensity).
+		slider_traffic_density.minValue = 20;
+		slider_traffic_density.maxValue = 100;
+		slider_traffic_density.value = slider_traffic_density_value;
 		slider_render_distance.minValue = 25;
 		slider_render_distance.maxValue = 100;
 		slider_render_distance.value = slider_distance_renderer_value;

@@ -18,6 +18,10 @@ public static partial class Scenes
 		Fill(ui, canvas);
 		foreach (GameObject g in new[] { ui.Panel_Options, ui.Panel_Bank, ui.Panel_Reset, ui.Loading_Panel, ui.Button_Back })
 			g.SetActive(false);
+		// The options' inspector calls: either slider saves both values, the toggle saves the sound.
+		Engine.Wire(ui.slider_traffic_density.onValueChanged, v => ui.OnSliderDensity());
+		Engine.Wire(ui.slider_render_distance.onValueChanged, v => ui.OnSliderDensity());
+		Engine.Wire(ui.Toggle_Sound.onValueChanged, on => ui.Switch_Options(1));
 
 		menu_weapon_buy shop = Add<menu_weapon_buy>(menu, s =>
 		{
@@ -27,6 +31,9 @@ public static partial class Scenes
 			s.Panel_bank = ui.Panel_Bank;
 		});
 		Fill(shop, ui.Panel_Bank.transform);
+		// The bank opens on the money offers (no code turns them on); the others wait for a weapon button.
+		foreach (GameObject g in new[] { shop.StarterKit_Panel, shop.Weapon_Panel, shop.Ammo_Panel })
+			g.SetActive(false);
 
 		menu.AddComponent<Billing>();
 
@@ -38,12 +45,15 @@ public static partial class Scenes
 			a.text_info = Many<Text>(canvas, "text_info", 2);
 		});
 
+		// The rating's parts sit in its panel, so closing the panel hides them; the menu's button opens it.
 		UI_Rating rating = Add<UI_Rating>(menu, r =>
 		{
-			r.Stars = Many<Image>(canvas, "Star", 5);
+			r.ButtonRating = Go("ButtonRating", canvas);
+			r.PanelRating = Go("PanelRating", canvas);
+			r.Stars = Many<Image>(r.PanelRating.transform, "Star", 5);
 			r.PanelsToClose = new[] { ui.Panel_MainMenu, ui.Panel_Gun, ui.Panel_Buttons };
 		});
-		Fill(rating, canvas);
+		Fill(rating, rating.PanelRating.transform);
 		foreach (GameObject g in new[] { rating.PanelRating, rating.Finish, rating.ButtonOK })
 			g.SetActive(false);
 

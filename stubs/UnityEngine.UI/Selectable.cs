@@ -28,18 +28,63 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		public float minValue, maxValue = 1f;
-		float current;
+		[Serializable]
+		public class SliderEvent : UnityEvent<float>
+		{
+		}
+
+		public SliderEvent onValueChanged = new SliderEvent();
+		float min, max = 1f, current;
+
+		public float minValue
+		{
+			get { return min; }
+			set { min = value; Set(current); }
+		}
+
+		public float maxValue
+		{
+			get { return max; }
+			set { max = value; Set(current); }
+		}
 
 		public float value
 		{
-			get { return Mathf.Clamp(current, minValue, maxValue); }
-			set { current = Mathf.Clamp(value, minValue, maxValue); }
+			get { return current; }
+			set { Set(value); }
+		}
+
+		// As in Unity, a changed value raises onValueChanged, also when a new minimum or maximum clamps it.
+		void Set(float v)
+		{
+			v = Mathf.Clamp(v, min, max);
+			if (v == current)
+				return;
+			current = v;
+			onValueChanged.Invoke(v);
 		}
 	}
 
 	public class Toggle : Selectable
 	{
-		public bool isOn = true;
+		[Serializable]
+		public class ToggleEvent : UnityEvent<bool>
+		{
+		}
+
+		public ToggleEvent onValueChanged = new ToggleEvent();
+		bool on = true;
+
+		public bool isOn
+		{
+			get { return on; }
+			set
+			{
+				if (on == value)
+					return;
+				on = value;
+				onValueChanged.Invoke(on);
+			}
+		}
 	}
 }

@@ -44,6 +44,7 @@ namespace UnityEngine
 		public static void SetTouches(params Touch[] t) { Input.touchList = t ?? new Touch[0]; }
 		// An inspector-wired call of a scene's UI event (a persistent listener).
 		public static void Wire(UnityEngine.Events.UnityEvent e, UnityEngine.Events.UnityAction call) { (e.persistent ?? (e.persistent = new List<Delegate>())).Add(call); }
+		public static void Wire<T0>(UnityEngine.Events.UnityEvent<T0> e, UnityEngine.Events.UnityAction<T0> call) { (e.persistent ?? (e.persistent = new List<Delegate>())).Add(call); }
 
 		internal static void Write(string s) { Log?.Invoke(s); }
 

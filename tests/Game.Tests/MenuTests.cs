@@ -80,12 +80,10 @@ public class MenuTests
 		Assert.Equal(25f, menu.slider_render_distance.value);
 		Assert.True(menu.Toggle_Sound.isOn);
 
-		// The toggle's and sliders' inspector calls after the player changes them.
+		// The player changes them; their inspector calls save.
 		menu.Toggle_Sound.isOn = false;
-		Play.Call("Menu", "Switch_Options", 1);
 		menu.slider_traffic_density.value = 80;
 		menu.slider_render_distance.value = 60;
-		Play.Call("Menu", "OnSliderDensity");
 		Play.Frames(1);
 		Assert.Equal(1, PlayerPrefs.GetInt("Sound"));
 		Assert.True(AudioListener.pause);
@@ -97,7 +95,6 @@ public class MenuTests
 		Assert.Equal(80f, menu.slider_traffic_density.value);
 		Assert.Equal(60f, menu.slider_render_distance.value);
 		menu.Toggle_Sound.isOn = true;
-		Play.Call("Menu", "Switch_Options", 1);
 		Assert.Equal(0, PlayerPrefs.GetInt("Sound"));
 		Assert.False(AudioListener.pause);
 
@@ -208,6 +205,11 @@ public class MenuTests
 	public void UnpaidPurchaseGrantsNothingAndPaidStarterPackGrantsItsGoods()
 	{
 		UI_Menu menu = Menu();
+		// The bank opens on its money offers.
+		Play.Call("Menu", "Button_Click", 3);
+		menu_weapon_buy shop = Play.One<menu_weapon_buy>();
+		Assert.True(shop.Money_Panel.activeInHierarchy);
+		Assert.False(shop.StarterKit_Panel.activeSelf);
 		Play.Call("Menu", "buy_button", 9);
 		Play.Call("Menu", "buy_button", 0);
 		Play.Frames(1);
@@ -306,6 +308,7 @@ public class MenuTests
 		Assert.Equal(store, Play.Logged("OpenURL: market://details?id="));
 		Play.Call("Menu", "ButtonFinish");
 		Assert.False(rating.PanelRating.activeSelf);
+		Assert.False(rating.Finish.activeInHierarchy);
 		Assert.True(menu.Panel_MainMenu.activeSelf);
 		Assert.True(menu.Panel_Gun.activeSelf);
 		Assert.True(menu.Panel_Buttons.activeSelf);
