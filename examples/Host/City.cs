@@ -44,6 +44,9 @@ public static partial class Scenes
 			m.Taxi_Time_Line = (UnityEngine.UI.Image)Make(typeof(UnityEngine.UI.Image), "Taxi_Time_Line", Off(Go("Taxi_Time", ui.canvas.transform)).transform);
 		});
 		Fill(con, ui.canvas.transform);
+		Engine.Wire(ui.button_PickUpDown.onClick, con.Button_Pick_UP_Down);
+		// The job briefing closes when tapped.
+		Engine.Wire(((UnityEngine.UI.Button)Make(typeof(UnityEngine.UI.Button), "Button_Briefing_Stop", con.Text_Briefing.transform)).onClick, con.Button_Briefing_Stop);
 		con.UI_info_infinity_missions.SetActive(false);
 		con.UI_info_Taxi_missions.SetActive(false);
 		Add<Mission_Pizza_infin>(mc, p =>
@@ -60,14 +63,19 @@ public static partial class Scenes
 		Add<Mission_Taxi_infin>(mc, p => p.Waypoints = Array.ConvertAll(Loop(35), w => Earth("Taxi_stop", w, false)._RadarTarget));
 		Add<Missions_TorveVel>(mc, p => p.Stones = Array.ConvertAll(new[] { V(30, 0, -10), V(31, 0, -10), V(32, 0, -10) },
 			s => Off(Stone(Go("Stone", null, C + s))).GetComponent<RadarTarget>()));
+		// The quarry's rock face behind the stones: IK_Manager's upper ray must hit something for the pick-up prompt.
+		Add<BoxCollider>(Go("Quarry_wall", null, C + V(34, 0, -10)), b =>
+		{
+			b.size = V(0.5f, 3, 8);
+			b.center = V(0, 1.5f, 0);
+		});
 
 		// Parked cars the jobs start from (off the walkers' rounds), a police car on patrol.
 		foreach (string n in new[] { "Car_medic", "Car_taxi", "Car_player_6" })
 			Vehicle(Go(n, null, C + V(8, 0, n == "Car_medic" ? 0 : n == "Car_taxi" ? -6 : -18), typeof(RadarTarget)), false, null);
 		Vehicle(Go("Car_police", null, C + V(30, 0, 30)), true, Loop(30));
 
-		// Walkers, an officer on foot of each kind, an old-style pedestrian and an armed bandit (it waits inactive in
-		// its group until a test lets it loose).
+		// Walkers, an officer on foot of each kind, an old-style pedestrian and an armed bandit on patrol in its group.
 		Human(Go("Pedestrian_male", null, C + V(-10, 0, -10)), HumanType.Pedestrian, Sex.male, Loop(10));
 		Human(Go("Pedestrian_female", null, C + V(10, 0, -10)), HumanType.Pedestrian, Sex.female, Loop(10));
 		Human(Go("Cop", null, C + V(-10, 0, 10)), HumanType.Cop, Sex.male, Loop(12));
@@ -77,7 +85,7 @@ public static partial class Scenes
 		Add<TSNavigation>(old, n => n.waypoints = Array.ConvertAll(Loop(14), p => new TSNavigation.Waypoint { point = p }));
 		old.AddComponent<TSTrafficAI>();
 		Fill(Add<PedestrianController>(old, w => w.loot = LootMoney), old.transform);
-		GameObject bandit = Off(Human(Go("Bandit", Go("Bandits", null).transform, C + V(25, 0, -25)), HumanType.Bandit, Sex.male, null, true));
+		GameObject bandit = Human(Go("Bandit", Go("Bandits", null).transform, C + V(25, 0, -25)), HumanType.Bandit, Sex.male, null, true);
 		GameObject gun = Go("WeaponObj", bandit.transform, V(0.3f, 1.3f, 0.3f), typeof(GTA_WeaponManager));
 		Go("muzzle", gun.transform, V(0, 0, 0.3f));
 		Add<AI_Bandit>(bandit, b =>

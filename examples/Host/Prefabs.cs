@@ -270,6 +270,7 @@ public static class Prefabs
 				f.flashers_White = Objects(g.transform, "flasher_white", 2);
 				f.flashers_red = Objects(g.transform, "flasher_red", 2);
 			});
+			Add<RadarTarget>(g, r => r.Cops = true);
 		}
 		return g;
 	}

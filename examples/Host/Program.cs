@@ -32,6 +32,8 @@ public static class Program
 			Console.Error.WriteLine("usage: Host [--prefs FILE] SCENE   (SCENE: " + string.Join(", ", Scenes.Names) + ")");
 			return 2;
 		}
+		// A fresh engine seeds Random as the tests' runs do, so a session plays the same every time.
+		Engine.Reset();
 		Engine.Log = s => Console.WriteLine("log: " + s);
 		Engine.PrefsFile = Path.GetFullPath(prefs);
 		Scenes.Build(scene);
@@ -83,7 +85,11 @@ public static class Program
 				Button b = Find(a, 1).GetComponent<Button>();
 				if (!b)
 					throw new Exception(a[1] + " has no Button");
-				b.onClick.Invoke();
+				// A player can't tap a hidden button.
+				if (b.gameObject.activeInHierarchy)
+					b.onClick.Invoke();
+				else
+					Console.WriteLine(a[1] + " is hidden");
 				break;
 			case "text":
 				Text t = Find(a, 1).GetComponent<Text>();
@@ -101,7 +107,8 @@ public static class Program
 			case "axis":
 				if (a.Length < 3)
 					throw new Exception("axis NAME VALUE");
-				Engine.SetAxis(a[1], Num(a, 2));
+				// Axis names may have spaces (Mouse X): every word but the last is the name.
+				Engine.SetAxis(string.Join(" ", a.Skip(1).Take(a.Length - 2)), Num(a, a.Length - 1));
 				break;
 			case "touch":
 				// Android is the platform, so cars are driven by touching the screen's pedal and steering zones.

@@ -18,12 +18,12 @@ public static partial class Scenes
 		cam.AddComponent<IntroClip>();
 		ui.canvas.SetActive(false);
 
-		// The father's comic page of the intro; its button closes the panel.
+		// The father's comic page of the intro; its button closes the page (the panel keeps the comic's fade).
 		UI_Black_Comics_Panel black = Add<UI_Black_Comics_Panel>(ui.Black_Comics_Panel);
 		Fill(black, ui.Black_Comics_Panel.transform);
 		Comics_Mission_0 father = Add<Comics_Mission_0>(Go("Comics_Father", ui.Black_Comics_Panel.transform), c => c.State = Comics_Mission_0.St.Comics_Father_0);
 		Fill(father, father.transform);
-		father.Button.AddComponent<Button>().onClick.AddListener(() => ui.Black_Comics_Panel.SetActive(false));
+		father.Button.AddComponent<Button>().onClick.AddListener(() => father.gameObject.SetActive(false));
 
 		GameObject mission = Off(Go("Mission0", null, StartSpawn));
 		Mission0 m0 = Add<Mission0>(mission, m =>
@@ -69,7 +69,19 @@ public static partial class Scenes
 		ui.Black_Comics_Panel = Off(Go("Black_Comics_Panel", null));
 		ui.Wasted_Panel = Off(Go("Wasted_Panel", canvas));
 		ui.cops_stars = Add<Animator>(Go("cops_stars", canvas, typeof(Image)));
+		// The finish panel's own text says the mission is passed.
+		loc.FinishPanel = Off(Go("FinishPanel", canvas));
+		ui.text_mission_passed = (Text)Make(typeof(Text), "text_mission_passed", loc.FinishPanel.transform);
+		ui.color_active = Color.red;
+		ui.color_defoult = Color.white;
 		Fill(ui, canvas);
+		// The HUD buttons' inspector calls (the pick-up button's is the city's Mission_Controller).
+		Engine.Wire(ui.button_BUY.onClick, ui.button_buy);
+		Engine.Wire(ui.Button_add_HP.onClick, ui.USE_medicine);
+		Engine.Wire(ui.button_free_money.onClick, ui.free_money);
+		Engine.Wire(ui.button_select_weapon.onClick, ui.select_weapon);
+		Engine.Wire(ui.button_jump.onClick, () => ui.button_control(1));
+		Engine.Wire(ui.button_aim.onClick, () => ui.button_control(0));
 		// Weapons start holstered, so the fire button shows only with a gun.
 		foreach (GameObject g in new[] { ui.Paused_panel, ui.Bank_Panel, ui.Combos_panel, ui.Loading_Panel, ui.Fight_panel, ui.button_fire.gameObject, ui.button_PickUpDown.gameObject })
 			g.SetActive(false);
@@ -85,8 +97,6 @@ public static partial class Scenes
 		loc.ComicsText = (Text)Make(typeof(Text), "ComicsText", panel.transform);
 		loc.ButtonNext = (Button)Make(typeof(Button), "ButtonNext", panel.transform);
 		loc.MissionText = (Text)Make(typeof(Text), "MissionText", canvas);
-		loc.FinishPanel = Off(Go("FinishPanel", canvas));
-		Make(typeof(Text), "text_finish", loc.FinishPanel.transform);
 		loc.GamePlayUI = ui.Gameplay_Panel;
 		sg.ButtonNext = loc.ButtonNext.gameObject;
 

@@ -90,7 +90,7 @@ public static class Story
 			m.playerPos = Mark(g, "playerPos", C + V(38, 0, 40));
 			m.playerPos.transform.rotation = Quaternion.Euler(0, 90, 0);
 			m.ak47 = Prefabs.LootAk47;
-			m.carPos = Mark(g, "carPos", C + V(-5, 0, 5));
+			m.carPos = Mark(g, "carPos", C + V(-5, 0, 0));
 			m.car = Prefabs.Car;
 		}));
 		M("2", g => Add<Mission2>(g, m =>
@@ -102,7 +102,7 @@ public static class Story
 		{
 			m.Points = Points(g, new[] { C + V(30, 0, -30), C + V(34, 0, -30), C + V(-30, 0, -30) }, new[] { "Step1", "Step2", "Step3" });
 			m.ComicsPrefabs = Comics(1);
-			m.carPos = Mark(g, "carPos", C + V(-5, 0, 5));
+			m.carPos = Mark(g, "carPos", C + V(-5, 0, 0));
 			m.girlPos = Mark(g, "girlPos", C + V(36, 0, -30));
 			m.carPrefab = Prefabs.Car;
 			m.girlPrefab = Prefabs.Girl;
@@ -112,7 +112,7 @@ public static class Story
 			m.Points = Points(g, new[] { C + V(30, 0, 30), C + V(40, 0, 30), C + V(-30, 0, 30) }, new[] { "Step1", "Step3", "Step4" });
 			m.ComicsPrefabs = Comics(1);
 			m.enemies = Enemies(g, 4, C + V(45, 0, 35));
-			m.carPos = Mark(g, "carPos", C + V(-5, 0, 5));
+			m.carPos = Mark(g, "carPos", C + V(-5, 0, 0));
 			m.girlPos = Mark(g, "girlPos", C + V(32, 0, 32));
 			m.carPrefab = Prefabs.Car;
 			m.girlPrefab = Prefabs.Girl;
@@ -128,7 +128,7 @@ public static class Story
 				Calls(g, new[] { p }, new[] { "Step2" });
 				m.randomPoints[i] = Off(p.gameObject);
 			}
-			m.carPos = Mark(g, "carPos", C + V(-5, 0, 5));
+			m.carPos = Mark(g, "carPos", C + V(-5, 0, 0));
 			m.girlPos = Mark(g, "girlPos", C + V(22, 0, 40));
 			m.carPrefab = Prefabs.Car;
 			m.girlPrefab = Prefabs.Girl;

@@ -82,6 +82,9 @@ public class CityTests
 		Assert.InRange(UI_element.cop_level, 3f - 1.02f / 103f, 3f - 0.98f / 103f);
 		Assert.Equal(0.335f, ui.image_indicator_cop.fillAmount);
 		Assert.True(ui.radar.Cops);
+		// The police car's radar arrow flashes while the cops are on the radar.
+		Material police = Play.Get<RadarTarget>("Car_police").k.GetComponent<SpriteRenderer>().material;
+		Assert.Equal(1f, police.color.a);
 
 		// At one star a 30 s countdown: 15 s on the radar, then searching, then the level is gone.
 		UI_element.cop_level = 1f;
@@ -94,6 +97,7 @@ public class CityTests
 		Play.Wait(14.5f);
 		Assert.Equal(0f, UI_element.cop_level);
 		Assert.False(ui.radar.CopsSearch);
+		Assert.Equal(0f, police.color.a);
 	}
 
 	// A full bar takes 15 s beside the police car and 2 s longer for every metre; beyond 10 m it drains,

@@ -65,7 +65,7 @@ public class MissionTests
 	static void PickOrDrop(GameObject g, float gap)
 	{
 		Face(g, gap);
-		Play.Call("Mission_Controller", "Button_Pick_UP_Down");
+		Play.One<UI_element>().button_PickUpDown.onClick.Invoke();
 	}
 
 	// The marker plays its locate animation for 0.3 s before the job starts.
@@ -81,7 +81,8 @@ public class MissionTests
 		Play.Frames(2);
 		Assert.True(Con.isBriefing);
 		Assert.True(Con.Text_Briefing.gameObject.activeSelf);
-		Play.Call("Mission_Controller", "Button_Briefing_Stop");
+		Play.Get<UnityEngine.UI.Button>("Button_Briefing_Stop").onClick.Invoke();
+		Assert.False(Con.isBriefing);
 		Play.Frames(2);
 	}
 
@@ -96,6 +97,7 @@ public class MissionTests
 		Assert.False(missions.missionPoint[0].activeSelf);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal(1, Control.state_USE);
+		Assert.Equal(0, PlayerPrefs.GetInt("buy_gun_1")); // the mission's car spawns clear of the Glock pickup
 		Assert.Equal(Localization.GameText[1][1], Loc.ComicsText.text);
 		Next();
 		Assert.False(m.Points[1].activeSelf);
@@ -313,6 +315,9 @@ public class MissionTests
 		GameObject truck = Play.Find("Car_player_6");
 		foreach (RadarTarget stone in quarry.Stones)
 		{
+			// The prompt shows at a stone: the upper ray meets the rock face behind it.
+			Face(stone.gameObject, 0.7f);
+			Assert.True(ik.anim_button_pick.GetBool("isPick"));
 			PickOrDrop(stone.gameObject, 0.7f);
 			Assert.Equal(stone.gameObject, quarry.temp_pick_obj);
 			// With a stone in hand the prompt shows at the truck; getting in is refused.

@@ -80,7 +80,8 @@ public class StartSceneTests
 		Play.Wait(4.6f);
 		Assert.True(father.Text.activeSelf);
 		father.Button.GetComponent<Button>().onClick.Invoke();
-		Assert.False(UI.Black_Comics_Panel.activeSelf);
+		Assert.False(father.gameObject.activeSelf);
+		Assert.True(UI.Black_Comics_Panel.activeSelf);
 
 		Play.Wait(1f);
 		Comics_Mission_0 child = Play.One<Comics_Mission_0>();
@@ -125,16 +126,17 @@ public class StartSceneTests
 		Assert.Equal(Localization.GameText[0][15], task.text);
 
 		Hurt();
-		Play.Call("MainCamera", "USE_medicine");
+		UI.Button_add_HP.onClick.Invoke();
 		Assert.Equal(100, UI_element.HP_player);
 		Play.Wait(0.3f);
 		Assert.Equal(Localization.GameText[0][16], task.text);
 
 		UI.text_buy_info.text = "Cactus Cola";
 		Play.Frames(1);
-		Play.Call("MainCamera", "button_buy");
+		UI.button_BUY.onClick.Invoke();
 		Play.Wait(0.3f);
 		Assert.Equal(Localization.GameText[0][17], task.text);
+		Assert.Equal(Localization.mission_if[1], Play.One<Localization>().FinishPanel.GetComponentInChildren<Text>().text);
 		Assert.Equal(1, PlayerPrefs.GetInt("MissionNumber"));
 		Assert.Equal(500, PlayerPrefs.GetInt("pl_m"));
 		Play.Wait(3.9f);

@@ -334,7 +334,7 @@ public class StreetTests
 		bandit.transform.position = player.transform.position + player.transform.forward * 8f;
 		bandit.transform.rotation = player.transform.rotation;
 		int hp = UI_element.HP_player;
-		bandit.SetActive(true);
+		Assert.Equal(CharacterActionStates.patrol, bandit.GetComponent<AI_Bandit>().actionState);
 		// Shots spread at random; within 10 s some find the player.
 		for (int i = 0; i < 20 && UI_element.HP_player == hp; i++)
 			Play.Wait(0.5f);
