@@ -23,8 +23,9 @@ namespace UnityEngine
 		public Collider collider;
 		public ContactPoint[] contacts;
 
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
+		// As in Unity: the object of the body that was hit, the collider's own only when it has none.
+		public GameObject gameObject { get { Rigidbody rb = collider.attachedRigidbody; return rb != null ? rb.gameObject : collider.gameObject; } }
+		public Transform transform { get { return gameObject.transform; } }
 	}
 
 	public static class Physics
