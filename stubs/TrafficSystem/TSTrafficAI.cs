@@ -19,7 +19,8 @@ public class TSTrafficAI : MonoBehaviour
 		nav = GetComponent<TSNavigation>();
 	}
 
-	void Update()
+	// In the physics step, as iTS drives its cars: a driver's Update can't undo it before the wheels turn.
+	void FixedUpdate()
 	{
 		if (OnUpdateAI == null || nav == null || nav.waypoints.Length == 0)
 			return;
