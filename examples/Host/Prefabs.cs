@@ -232,6 +232,7 @@ public static class Prefabs
 		{
 			GameObject w = Go("Wheel_" + i, g.transform, V(i % 2 == 0 ? -0.8f : 0.8f, 0.35f, i < 2 ? 1.3f : -1.3f), typeof(WheelCollider), typeof(TSSimpleCar_Wheel));
 			wheels[i] = w.GetComponent<WheelCollider>();
+			wheels[i].radius = 0.35f;
 		}
 		if (route != null)
 		{
@@ -244,6 +245,8 @@ public static class Prefabs
 			c.Wheel_Mesh = Array.ConvertAll(wheels, w => w.transform);
 			c.COM = Go("COM", g.transform, V(0, 0.4f, 0)).transform;
 			c.police = police;
+			// CarControl divides this by the gear ratio: about 1900 Nm a front wheel in first, as a small car's gearbox gives.
+			c.EngineTorque = 8000f;
 		});
 		HP_obj hp = Add<HP_obj>(g, h =>
 		{
