@@ -119,7 +119,7 @@ public class CarControl : MonoBehaviour {
 									search_target = true;
 								}else if(dist_my_pl < 20 & !UI_element.status_player){
 									if(Speed < 15 & search_target) { UI_element.police_obj = null; Police_Human_Pref.gameObject.SetActive(true); search_target = false;}
-									Wheel_coll[0].brakeTorque = 700; Wheel_coll[1].brakeTorque = 700;Wheel_coll[2].brakeTorque = 700; Wheel_coll[3].brakeTorque = 700;
+									motorInput = 0; Wheel_coll[0].brakeTorque = 700; Wheel_coll[1].brakeTorque = 700;Wheel_coll[2].brakeTorque = 700; Wheel_coll[3].brakeTorque = 700;
 									crit_dist = true;
 								}
 							}else if(dist_my_pl < 100 + UI_element.indicator_cop_level*20 ){
@@ -204,8 +204,8 @@ public class CarControl : MonoBehaviour {
 				Wheel_coll[0].brakeTorque = 0; Wheel_coll[1].brakeTorque = 0; Wheel_coll[2].brakeTorque = 0; Wheel_coll[3].brakeTorque = 0;
 						
 			}else{
-				// Control is handed back to the AI once; any other car without a driver sits with
-				// all four brakes at 100.
+				// Control is handed back to the AI once; any other car without a driver, but a police
+				// car braking by the player, sits with all four brakes at 100.
 				if(trafficAI != null & upSideAI & !search_target){
 					trafficAI.enabled = true;
 					trafficAI.OnUpdateAI += OnAIUpdate;
@@ -214,7 +214,7 @@ public class CarControl : MonoBehaviour {
 					GetComponent<Rigidbody>().centerOfMass = new Vector3(COM.localPosition.x,COM.localPosition.y,COM.localPosition.z);
 					upSideAI = false;
 					Wheel_coll[0].brakeTorque = 0; Wheel_coll[1].brakeTorque = 0; Wheel_coll[2].brakeTorque = 0; Wheel_coll[3].brakeTorque = 0;
-				}else{
+				}else if(!crit_dist){
 					motorInput = 0; inputSteer = 0; Wheel_coll[0].brakeTorque = 100; Wheel_coll[1].brakeTorque = 100; Wheel_coll[2].brakeTorque = 100; Wheel_coll[3].brakeTorque = 100;
 				}
 			
