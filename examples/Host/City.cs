@@ -65,12 +65,22 @@ public static partial class Scenes
 		foreach (string n in new[] { "Car_medic", "Car_taxi", "Car_player_6" })
 			Vehicle(Go(n, null, C + V(8, 0, n == "Car_medic" ? 0 : n == "Car_taxi" ? -6 : -18), typeof(RadarTarget)), false, null);
 		Vehicle(Go("Car_police", null, C + V(30, 0, 30)), true, Loop(30));
+		// It stands on the third corner of its round: on to the fourth, not across the block to the first.
+		GameObject.Find("Car_police").GetComponent<TSNavigation>().currentWaypoint = 3;
 
 		// Walkers, an officer on foot of each kind, an old-style pedestrian and an armed bandit (it waits inactive in
 		// its group until a test lets it loose).
-		Human(Go("Pedestrian_male", null, C + V(-10, 0, -10)), HumanType.Pedestrian, Sex.male, Loop(10));
-		Human(Go("Pedestrian_female", null, C + V(10, 0, -10)), HumanType.Pedestrian, Sex.female, Loop(10));
-		Human(Go("Cop", null, C + V(-10, 0, 10)), HumanType.Cop, Sex.male, Loop(12));
+		GameObject[] walkers = {
+			Human(Go("Pedestrian_male", null, C + V(-10, 0, -10)), HumanType.Pedestrian, Sex.male, Loop(10)),
+			Human(Go("Pedestrian_female", null, C + V(10, 0, -10)), HumanType.Pedestrian, Sex.female, Loop(10)),
+			Human(Go("Cop", null, C + V(-10, 0, 10)), HumanType.Cop, Sex.male, Loop(12)) };
+		// Walkers hidden for reuse when killed come back through a spawner of their own, as iTS pools them.
+		Add<TSTrafficSpawner>(Go("WalkerSpawner", null, C), s =>
+		{
+			s.agents = walkers;
+			s.amount = walkers.Length;
+			s.spawnPoints = Array.ConvertAll(Loop(11), p => Go("SpawnPoint_walker", null, p).transform);
+		});
 		Cop(Go("Police_walker", null, C + V(12, 0, 12)), false, Loop(14));
 		Cop(Go("Dim_police", null, C + V(-12, 0, 12)), false, Loop(14), true);
 		GameObject old = Go("Walker_old", null, C + V(0, 0, -14), typeof(Animator), typeof(Rigidbody), typeof(CapsuleCollider));
