@@ -162,13 +162,14 @@ public class StreetTests
 		Assert.False(player.GetComponent<GTA_Controller>().body_renderer.gameObject.activeSelf);
 		Assert.Equal(taxi.transform, Play.One<GTA_CameraOrbit>().target);
 
-		// The gas pedal is the bottom right corner of the screen.
+		// The gas pedal is the bottom right corner of the screen: flat out it passes 60 km/h and shifts up.
 		float z = taxi.transform.position.z;
 		Engine.SetTouches(new Touch { position = new Vector2(1800f, 100f), phase = TouchPhase.Stationary });
-		Play.Wait(3f);
+		Play.Wait(8f);
 		Engine.SetTouches();
 		Assert.Equal(1f, car.motorInput);
-		Assert.True(car.Speed > 3f);
+		Assert.True(car.Speed > 60f);
+		Assert.True(car.CurrentGear > 0);
 		Assert.True(taxi.transform.position.z > z + 1f);
 
 		Play.Call("MainCamera", "button_USE");
@@ -200,6 +201,27 @@ public class StreetTests
 	}
 
 	[Fact]
+	public void RammingThePoliceCarStartsTheArrestBar()
+	{
+		GameObject player = City();
+		GameObject taxi = Play.Find("Car_taxi"), police = Play.Find("Car_police");
+		player.transform.position = taxi.transform.position + Vector3.right * -2f;
+		Play.Frames(1);
+		Play.Call("MainCamera", "button_USE");
+		police.transform.position = taxi.transform.position + Vector3.forward * 12f;
+		police.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		police.GetComponent<Rigidbody>().velocity = Vector3.zero;
+		Engine.SetTouches(new Touch { position = new Vector2(1800f, 100f), phase = TouchPhase.Stationary });
+		for (int i = 0; i < 180 && UI_element.police_obj == null; i++)
+			Play.Frames(1);
+		Engine.SetTouches();
+		Assert.Equal(police.transform, UI_element.police_obj);
+		Assert.True(police.GetComponent<HP_obj>().HP < 100);
+		Play.Frames(1);
+		Assert.True(Play.One<UI_element>().image_Arrest.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void WreckWithThePlayerInsideThrowsHimOutDead()
 	{
 		GameObject player = City();
@@ -217,11 +239,11 @@ public class StreetTests
 
 	// The lowest gear under 3000 rpm on the way up, the highest over 1000 on the way down, else no change.
 	[Theory]
-	[InlineData(0, 40f, 1)]
-	[InlineData(0, 60f, 2)]
-	[InlineData(0, 20f, 0)]
-	[InlineData(2, 15f, 0)]
-	[InlineData(2, 10f, 2)]
+	[InlineData(0, 28f, 1)]
+	[InlineData(0, 42f, 2)]
+	[InlineData(0, 14f, 0)]
+	[InlineData(2, 10.5f, 0)]
+	[InlineData(2, 7f, 2)]
 	public void GearFollowsTheWheelSpeed(int gear, float speed, int expected)
 	{
 		City();
@@ -243,6 +265,12 @@ public class StreetTests
 		AICharacterControl cop = Play.Get<AICharacterControl>("Cop");
 		Assert.Equal(AICharacterControl.MStates.Walking, cop.MoveState);
 		Assert.Equal(WeaponName.knucle, cop.curWeapon);
+		// Without stars the patrol car drives its round.
+		TSNavigation round = police.GetComponent<TSNavigation>();
+		Vector3 corner = round.waypoints[round.currentWaypoint].point;
+		float left = Vector3.Distance(police.transform.position, corner);
+		Play.Wait(4f);
+		Assert.True(Vector3.Distance(police.transform.position, corner) < left - 3f);
 
 		// One star: officers on foot come with fists while the player is on foot.
 		UI_element.cop_level = 1.5f;
@@ -254,7 +282,6 @@ public class StreetTests
 
 		// Two stars: pistols out, and the patrol car leaves its round to chase, lights flashing.
 		UI_element.cop_level = 2.5f;
-		float d = Vector3.Distance(police.transform.position, player.transform.position);
 		Play.Frames(2);
 		Assert.Equal(WeaponName.pistol, cop.curWeapon);
 		Assert.True(cop.advanceShootSettings.weapons[0].activeSelf);
@@ -262,13 +289,10 @@ public class StreetTests
 		Assert.False(police.GetComponent<TSTrafficAI>().enabled);
 		Play.Wait(0.4f);
 		Assert.True(lights.flashers_White[0].activeSelf != lights.flashers_red[0].activeSelf);
+		// Within 20 m it brakes to a stop and the officer gets out, and he shoots.
 		Play.Wait(15f);
-		Assert.True(Vector3.Distance(police.transform.position, player.transform.position) < d - 10f);
-
-		// Close by and slow, the officer gets out, and he shoots.
-		police.GetComponent<Rigidbody>().velocity = Vector3.zero;
-		police.transform.position = player.transform.position + Vector3.forward * 12f;
-		Play.Frames(2);
+		Assert.True(Vector3.Distance(police.transform.position, player.transform.position) < 20f);
+		Assert.Equal(0f, car.Speed);
 		Assert.True(car.Police_Human_Pref.gameObject.activeSelf);
 		Assert.False(car.search_target);
 		Play.Wait(4f);
@@ -303,16 +327,21 @@ public class StreetTests
 		Assert.Equal(she.character.advancedSettings.movingRunSpeed, she.character.movingСurSpeed);
 		Assert.True(he.MoveState == AICharacterControl.MStates.Attack && he.target == player.transform || he.MoveState == AICharacterControl.MStates.RunAway);
 
-		// Death: money on the ground, the body lies 8 s, then the walker is back, whole and hidden for reuse.
+		// Death: money on the ground, the body lies 8 s and is hidden for reuse; the walkers' spawner brings her
+		// back whole to walk the street again.
 		female.SendMessage("ApplyDamage", 100f);
 		Play.Frames(1);
 		Assert.Equal(AICharacterControl.MStates.Dead, she.MoveState);
 		Assert.Equal("Untagged", female.tag);
 		Assert.NotNull(GameObject.Find("Loot_money(Clone)"));
 		Play.Wait(8.2f);
-		Assert.False(female.activeSelf);
+		for (int i = 0; i < 300 && !female.activeSelf; i++)
+			Play.Frames(1);
+		Assert.True(female.activeSelf);
+		Assert.True(female.transform.position.y < 1f);
 		Assert.Equal(100f, female.GetComponent<HP_Character>().curHP);
 		Assert.Equal("AI_enemy", female.tag);
+		Assert.Equal(AICharacterControl.MStates.Walking, she.MoveState);
 
 		// The old-style walker: ten seconds down, then loot and back at the respawn point.
 		GameObject old = Play.Find("Walker_old");
