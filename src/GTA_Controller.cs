@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-//управление игроком: оси движения, кнопки UI, смена оружия, патроны
+//управление игроком: оси движения, кнопки UI, смена оружия, стрельба, патроны
 public class GTA_Controller : MonoBehaviour
 {
 	public bool IS_AIMING; //кнопка прицела
@@ -13,6 +13,8 @@ public class GTA_Controller : MonoBehaviour
 	public bool Drop; //падение после выхода из машины на ходу
 	public float dropTime = 2f;
 	public float useDistance = 3.5f; //с какого расстояния можно сесть в машину
+	public float reloadTime = 1.5f;
+	public float damage = 20f; //урон пули (ракета РПГ бьёт сама, Rrojectile)
 	public Animator a;
 	public Renderer body_renderer;
 	public Transform weapon_bon;
@@ -42,10 +44,6 @@ public class GTA_Controller : MonoBehaviour
 	{
 		scr_UI_element = Camera.main.GetComponent<UI_element>();
 		scr_select_control = Camera.main.GetComponent<select_control>();
-		// патроны, купленные в меню, заряжаются при входе в игру
-		for (int n = 1; n < clipSize.Length; n++)
-			if (Owned(n))
-				LoadClip(n);
 		Select(0);
 	}
 
@@ -56,8 +54,6 @@ public class GTA_Controller : MonoBehaviour
 		if (scr_select_control)
 			Near_Car();
 
-		if (Input.GetKeyDown(KeyCode.Space))
-			JUMP = true;
 		Vector3 move = Vector3.zero;
 		Vector3 lookPos = transform.position + transform.forward * 100f;
 		if (!Drop)
@@ -85,9 +81,16 @@ public class GTA_Controller : MonoBehaviour
 	void Near_Car()
 	{
 		GameObject near = null;
+		float nearest = useDistance;
 		foreach (CarControl car in FindObjectsOfType<CarControl>())
-			if (Vector3.Distance(car.transform.position, transform.position) < useDistance)
+		{
+			float d = Vector3.Distance(car.transform.position, transform.position);
+			if (d < nearest)
+			{
+				nearest = d;
 				near = car.gameObject;
+			}
+		}
 		scr_select_control.control_object = near;
 		scr_select_control.button_use.SetActive(near != null);
 	}
@@ -112,6 +115,60 @@ public class GTA_Controller : MonoBehaviour
 		a.SetFloat("MType_Reload", type);
 		if (i > 0 && i < clipSize.Length)
 			LoadClip(i);
+		// с кулаками огня нет: без button_fire миссии дают брать груз
+		scr_UI_element.button_fire.gameObject.SetActive(i > 0);
+		for (int n = 0; n < scr_UI_element.image_icon_weapon.Length; n++)
+			scr_UI_element.image_icon_weapon[n].SetActive(n == i);
+		Show_Ammo();
+	}
+
+	//запас|обойма выбранного ствола, как в магазине меню (UI_Menu)
+	void Show_Ammo()
+	{
+		int i = (int)weapons.currentSlot;
+		scr_UI_element.text_ammunition.text = i == 0 ? "" : PlayerPrefs.GetInt("ammunition_GUN_" + i) + "|" + PlayerPrefs.GetInt("CLIP_GUN_" + i);
+	}
+
+	//UI_element.button_fire: выстрел из обоймы, с пустой обоймой - перезарядка из запаса
+	public void Fire()
+	{
+		if (a.GetBool("reload"))
+			return;
+		int i = (int)weapons.currentSlot;
+		int clip = PlayerPrefs.GetInt("CLIP_GUN_" + i);
+		if (clip == 0)
+		{
+			if (PlayerPrefs.GetInt("ammunition_GUN_" + i) > 0)
+				StartCoroutine(Reload(i));
+			return;
+		}
+		PlayerPrefs.SetInt("CLIP_GUN_" + i, clip - 1);
+		weapons.AttackEffectEvent();
+		scr_UI_element.size_aim += 10f; //прицел раздувается, UI_element сводит обратно
+		if (weapons.currentSlot == GTA_WeaponManager.Slot.RPG)
+			Instantiate(weapons.rocket, weapon_bon.position, transform.rotation);
+		else
+		{
+			// пуля - луч вперёд из руки, как у полицейских (AI_police); урон машине - её корню
+			RaycastHit hit;
+			if (Physics.Raycast(weapon_bon.position, transform.forward, out hit, 500f))
+			{
+				if (hit.collider.tag == "AI_enemy")
+					hit.collider.SendMessage("ApplyDamage", damage);
+				if (hit.collider.tag == "TrafficCar")
+					hit.collider.transform.parent.SendMessage("ApplyDamage", damage);
+			}
+		}
+		Show_Ammo();
+	}
+
+	IEnumerator Reload(int n)
+	{
+		a.SetBool("reload", true); // IK_Manager отпускает левую руку
+		yield return new WaitForSeconds(reloadTime);
+		a.SetBool("reload", false);
+		LoadClip(n);
+		Show_Ammo();
 	}
 
 	bool Owned(int i)
@@ -140,6 +197,7 @@ public class GTA_Controller : MonoBehaviour
 		UI_element.ammunition_M16 = 0;
 		UI_element.ammunition_HEAVY = 0;
 		update_ammo = false;
+		Show_Ammo();
 	}
 
 	//CLIP_GUN_N пишет только этот класс: патроны переходят из запаса в обойму

@@ -32,6 +32,7 @@ public class GTA_WeaponManager : MonoBehaviour
 	public Slot currentSlot;
 	public GameObject muzzleFlash; //вспышка у ствола
 	public float flashTime = 0.05f;
+	public GameObject rocket; //снаряд слота RPG (Rrojectile)
 
 	void Awake()
 	{

@@ -192,6 +192,7 @@ public static class Prefabs
 				w.slots[i].FLAGS.USE_IK_LH_AIM_MOVE = true;
 			}
 			w.muzzleFlash = Go("muzzleFlash", hand);
+			w.rocket = Rocket;
 		});
 		GTA_Controller gta = Add<GTA_Controller>(g, c =>
 		{

@@ -74,6 +74,10 @@ public static partial class Scenes
 		foreach (GameObject g in new[] { ui.Paused_panel, ui.Bank_Panel, ui.Combos_panel, ui.Loading_Panel, ui.Fight_panel, ui.button_fire.gameObject, ui.button_PickUpDown.gameObject })
 			g.SetActive(false);
 
+		ui.image_icon_weapon = Objects(canvas, "image_icon_weapon", 8);
+		// The fire button calls the spawned player's controller.
+		Engine.Wire(ui.button_fire.onClick, () => sg.Player.GetComponent<GTA_Controller>().Fire());
+
 		Wasted w = Add<Wasted>(ui.Wasted_Panel, x => x.GamePlay = ui.Gameplay_Panel);
 		Fill(w, ui.Wasted_Panel.transform);
 		ui.Wasted_Panel.AddComponent<WastedClip>();

@@ -243,15 +243,11 @@ public class CityTests
 	{
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.SetInt("buy_gun_1", 1);
-		PlayerPrefs.SetInt("ammunition_GUN_1", 20);
 		Play.Load("testlevel", true);
 		// The first arrival drops the player from 6 m; the jump button also waits out its first second.
 		Play.Wait(1.5f);
 		GameObject player = Player();
 		GTA_Controller gta = player.GetComponent<GTA_Controller>();
-		// The Glock bought in the menu is loaded on arrival.
-		Assert.Equal(12, PlayerPrefs.GetInt("CLIP_GUN_1"));
-		Assert.Equal(8, PlayerPrefs.GetInt("ammunition_GUN_1"));
 
 		Play.Call("MainCamera", "button_control", 1);
 		Assert.True(gta.JUMP);
@@ -294,6 +290,55 @@ public class CityTests
 		Assert.Equal(GTA_WeaponManager.Slot.Fists, gta.weapons.currentSlot);
 		Assert.False(glock.activeSelf);
 		Assert.Equal(0f, gta.a.GetFloat("MType_Attack"));
+	}
+
+	[Fact]
+	public void GlockHurtsAWalkerAndReloadsWhenEmptyAndTheRocketWrecksACar()
+	{
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.SetInt("buy_gun_1", 1);
+		PlayerPrefs.SetInt("ammunition_GUN_1", 20);
+		PlayerPrefs.SetInt("buy_gun_7", 1);
+		PlayerPrefs.SetInt("ammunition_GUN_7", 1);
+		Play.Load("testlevel", true);
+		Play.Wait(1.5f);
+		UI_element ui = Play.One<UI_element>();
+		Transform player = Player().transform;
+		GTA_Controller gta = player.GetComponent<GTA_Controller>();
+		Play.Call("MainCamera", "select_weapon");
+		Assert.True(ui.button_fire.gameObject.activeSelf);
+		Assert.True(ui.image_icon_weapon[1].activeSelf);
+		Assert.False(ui.image_icon_weapon[0].activeSelf);
+		Assert.Equal("8|12", ui.text_ammunition.text);
+
+		HP_Character walker = Play.Get<HP_Character>("Pedestrian_male");
+		walker.transform.position = player.position + player.forward * 5f;
+		ui.button_fire.onClick.Invoke();
+		Assert.Equal(80, walker.curHP);
+		Assert.True(ui.size_aim > 35f);
+		Assert.True(gta.weapons.muzzleFlash.activeSelf);
+		for (int i = 0; i < 11; i++)
+			ui.button_fire.onClick.Invoke();
+		Assert.Equal("8|0", ui.text_ammunition.text);
+		// The empty clip reloads from the reserve once the reload is over; meanwhile nothing fires.
+		ui.button_fire.onClick.Invoke();
+		Play.Frames(1);
+		Assert.True(gta.a.GetBool("reload"));
+		ui.button_fire.onClick.Invoke();
+		Play.Wait(gta.reloadTime);
+		Assert.False(gta.a.GetBool("reload"));
+		Assert.Equal("0|8", ui.text_ammunition.text);
+
+		Play.Call("MainCamera", "select_weapon");
+		HP_obj car = Play.Get<HP_obj>("Car_taxi");
+		car.transform.position = player.position + player.forward * 7f;
+		ui.button_fire.onClick.Invoke();
+		Assert.Equal("0|0", ui.text_ammunition.text);
+		Play.Wait(0.5f);
+		Assert.True(car.dest);
+
+		Play.Call("MainCamera", "select_weapon");
+		Assert.False(ui.button_fire.gameObject.activeSelf);
 	}
 
 	[Fact]
