@@ -34,6 +34,7 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		// Unity's default dynamic friction of a body sliding on the ground.
 		const float Friction = 0.6f;
+		const float Skin = 0.01f;
 
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
@@ -220,6 +221,7 @@ namespace UnityEngine
 			var bounds = new Dictionary<Collider, Bounds>();
 			foreach (Collider c in all) bounds[c] = c.bounds;
 			var fresh = new List<(Collider, Collider)>();
+			var pressing = new List<(Collider, Collider)>();
 			// Only pairs with a rigidbody on some side can report anything, so those lead the search.
 			for (int i = 0; i < all.Count; i++)
 			{
@@ -235,10 +237,12 @@ namespace UnityEngine
 					if (!trigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
 					if (!bounds[a].Intersects(bounds[b])) continue;
 					now.Add((a, b));
+					if (!trigger && rb != null && !ra.isKinematic && !rb.isKinematic) pressing.Add((a, b));
 					if (!touching.Contains((a, b)) && !touching.Contains((b, a))) fresh.Add((a, b));
 				}
 			}
 			touching = now;
+			foreach (var (a, b) in pressing) Push(bodies[a], bodies[b], bounds[a], bounds[b]);
 			foreach (var (a, b) in fresh)
 			{
 				if (a == null || b == null) continue;
@@ -254,6 +258,24 @@ namespace UnityEngine
 				Send(a, "OnCollisionEnter", new Collision { collider = b, contacts = contacts });
 				Send(b, "OnCollisionEnter", new Collision { collider = a, contacts = contacts });
 			}
+		}
+
+		// Two solid bodies that meet don't pass through each other: along the side where their boxes
+		// overlap least they are moved apart (to a skin's depth, so a pressing contact stays one contact), and closing speeds become one shared speed (a plain
+		// inelastic push, mass-weighted).
+		static void Push(Rigidbody ra, Rigidbody rb, Bounds ba, Bounds bb)
+		{
+			float ox = Math.Min(ba.max.x, bb.max.x) - Math.Max(ba.min.x, bb.min.x);
+			float oz = Math.Min(ba.max.z, bb.max.z) - Math.Max(ba.min.z, bb.min.z);
+			Vector3 n = ox < oz ? new Vector3(Math.Sign(bb.center.x - ba.center.x), 0f, 0f) : new Vector3(0f, 0f, Math.Sign(bb.center.z - ba.center.z));
+			float share = ra.mass / Math.Max(ra.mass + rb.mass, 1e-7f), depth = Math.Max(Math.Min(ox, oz) - Skin, 0f);
+			ra.transform.position -= n * (depth * (1f - share));
+			rb.transform.position += n * (depth * share);
+			float va = Vector3.Dot(ra.velocity, n), vb = Vector3.Dot(rb.velocity, n);
+			if (vb >= va) return;
+			float shared = share * va + (1f - share) * vb;
+			ra.velocity += n * (shared - va);
+			rb.velocity += n * (shared - vb);
 		}
 
 		// Unity tells the collider's object and, when it differs, the object of its rigidbody.

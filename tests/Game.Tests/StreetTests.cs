@@ -166,7 +166,9 @@ public class StreetTests
 		Assert.False(player.GetComponent<GTA_Controller>().body_renderer.gameObject.activeSelf);
 		Assert.Equal(taxi.transform, Play.One<GTA_CameraOrbit>().target);
 
-		// The gas pedal is the bottom right corner of the screen: flat out it passes 60 km/h and shifts up.
+		// The gas pedal is the bottom right corner of the screen: flat out it passes 60 km/h and shifts up
+		// (the ambulance parked ahead is moved off the road first).
+		Play.Find("Car_medic").transform.position += Vector3.right * 20f;
 		float z = taxi.transform.position.z;
 		Engine.SetTouches(new Touch { position = new Vector2(1800f, 100f), phase = TouchPhase.Stationary });
 		Play.Wait(8f);
@@ -205,24 +207,36 @@ public class StreetTests
 	}
 
 	[Fact]
-	public void RammingThePoliceCarStartsTheArrestBar()
+	public void RammingThePoliceCarStartsTheArrestBarAndAPinningPoliceCarArrests()
 	{
 		GameObject player = City();
 		GameObject taxi = Play.Find("Car_taxi"), police = Play.Find("Car_police");
+		Play.Find("Car_medic").transform.position += Vector3.right * 20f;
 		player.transform.position = taxi.transform.position + Vector3.right * -2f;
 		Play.Frames(1);
 		Play.Call("MainCamera", "button_USE");
-		police.transform.position = taxi.transform.position + Vector3.forward * 12f;
+		police.transform.position = taxi.transform.position + Vector3.forward * 30f;
 		police.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 		police.GetComponent<Rigidbody>().velocity = Vector3.zero;
 		Engine.SetTouches(new Touch { position = new Vector2(1800f, 100f), phase = TouchPhase.Stationary });
-		for (int i = 0; i < 180 && UI_element.police_obj == null; i++)
+		for (int i = 0; i < 300 && UI_element.police_obj == null; i++)
 			Play.Frames(1);
 		Engine.SetTouches();
 		Assert.Equal(police.transform, UI_element.police_obj);
 		Assert.True(police.GetComponent<HP_obj>().HP < 100);
 		Play.Frames(1);
-		Assert.True(Play.One<UI_element>().image_Arrest.gameObject.activeSelf);
+		UI_element ui = Play.One<UI_element>();
+		Assert.True(ui.image_Arrest.gameObject.activeSelf);
+
+		// The chasing car comes at the stopped taxi's side: it can't pass through, stays slow and close, and arrests.
+		taxi.GetComponent<Rigidbody>().velocity = police.GetComponent<Rigidbody>().velocity = Vector3.zero;
+		police.transform.position = taxi.transform.position + taxi.transform.right * 9f;
+		police.transform.rotation = Quaternion.LookRotation(-taxi.transform.right);
+		for (int i = 0; i < 40 && !ui.Wasted_Panel.activeSelf; i++)
+			Play.Wait(1f);
+		Assert.True(ui.Wasted_Panel.activeSelf);
+		Assert.True(UI_element.arrest_level >= 0.99f);
+		Assert.InRange(Vector3.Distance(police.transform.position, taxi.transform.position), 3f, 10f);
 	}
 
 	[Fact]
