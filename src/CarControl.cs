@@ -187,6 +187,7 @@ public class CarControl : MonoBehaviour {
 					trafficAI.enabled = false;
 					TSNavigation_scr.enabled = false;
 					Wheel_coll[0].brakeTorque = 0; Wheel_coll[1].brakeTorque = 0; Wheel_coll[2].brakeTorque = 0; Wheel_coll[3].brakeTorque = 0;
+					Wheel_coll[2].motorTorque = 0; Wheel_coll[3].motorTorque = 0;
 					upSideAI = true;
 				}
 				

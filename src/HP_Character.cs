@@ -205,6 +205,9 @@ public class HP_Character : MonoBehaviour
 		}
 		
 		StartCoroutine("FreezeRotation");
+		// A body back from the pool drops the combo it died in; its fists wait for the clear.
+		scr_Fight_melee.isCanPunch = false;
+		scr_Fight_melee.StartCoroutine("Zeroing_Punch_Count", 0);
 	}
 	
 	IEnumerator FreezeRotation()

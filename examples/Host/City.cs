@@ -61,10 +61,11 @@ public static partial class Scenes
 			p.Waypoint_Finish = Earth("Hospital", C + V(-20, 0, 0), false);
 		});
 		Add<Mission_Taxi_infin>(mc, p => p.Waypoints = Array.ConvertAll(Loop(35), w => Earth("Taxi_stop", w, false)._RadarTarget));
-		Add<Missions_TorveVel>(mc, p => p.Stones = Array.ConvertAll(new[] { V(30, 0, -10), V(31, 0, -10), V(32, 0, -10) },
+		// The quarry lies east of the block, off the cars' and walkers' rounds.
+		Add<Missions_TorveVel>(mc, p => p.Stones = Array.ConvertAll(new[] { V(45, 0, -10), V(46, 0, -10), V(47, 0, -10) },
 			s => Off(Stone(Go("Stone", null, C + s))).GetComponent<RadarTarget>()));
 		// The quarry's rock face behind the stones: IK_Manager's upper ray must hit something for the pick-up prompt.
-		Add<BoxCollider>(Go("Quarry_wall", null, C + V(34, 0, -10)), b =>
+		Add<BoxCollider>(Go("Quarry_wall", null, C + V(49, 0, -10)), b =>
 		{
 			b.size = V(0.5f, 3, 8);
 			b.center = V(0, 1.5f, 0);
@@ -77,7 +78,7 @@ public static partial class Scenes
 		// It stands on the third corner of its round: on to the fourth, not across the block to the first.
 		GameObject.Find("Car_police").GetComponent<TSNavigation>().currentWaypoint = 3;
 
-		// Walkers, an officer on foot of each kind, an old-style pedestrian and an armed bandit on patrol in its group.
+		// Walkers, an officer on foot of each kind, an old-style pedestrian and an armed bandit on patrol outside any mission.
 		GameObject[] walkers = {
 			Human(Go("Pedestrian_male", null, C + V(-10, 0, -10)), HumanType.Pedestrian, Sex.male, Loop(10)),
 			Human(Go("Pedestrian_female", null, C + V(10, 0, -10)), HumanType.Pedestrian, Sex.female, Loop(10)),
@@ -95,7 +96,7 @@ public static partial class Scenes
 		Add<TSNavigation>(old, n => n.waypoints = Array.ConvertAll(Loop(14), p => new TSNavigation.Waypoint { point = p }));
 		old.AddComponent<TSTrafficAI>();
 		Fill(Add<PedestrianController>(old, w => w.loot = LootMoney), old.transform);
-		GameObject bandit = Human(Go("Bandit", Go("Bandits", null).transform, C + V(25, 0, -25)), HumanType.Bandit, Sex.male, null, true);
+		GameObject bandit = Human(Go("Bandit", null, C + V(25, 0, -25)), HumanType.Bandit, Sex.male, null, true);
 		GameObject gun = Go("WeaponObj", bandit.transform, V(0.3f, 1.3f, 0.3f), typeof(GTA_WeaponManager));
 		Go("muzzle", gun.transform, V(0, 0, 0.3f));
 		Add<AI_Bandit>(bandit, b =>

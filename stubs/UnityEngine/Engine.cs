@@ -41,7 +41,7 @@ namespace UnityEngine
 		public static void SetKey(KeyCode k, bool down) { Input.Set(k, down); }
 		public static void SetAxis(string name, float v) { Input.axes[name] = v; }
 		public static void SetMouse(Vector3 pos, bool button0) { Input.mousePosition = pos; Input.Set(KeyCode.Mouse0, button0); }
-		public static void SetTouches(params Touch[] t) { Input.touchList = t ?? new Touch[0]; }
+		public static void SetTouches(params Touch[] t) { Input.SetTouches(t ?? new Touch[0]); }
 		// An inspector-wired call of a scene's UI event (a persistent listener).
 		public static void Wire(UnityEngine.Events.UnityEvent e, UnityEngine.Events.UnityAction call) { (e.persistent ?? (e.persistent = new List<Delegate>())).Add(call); }
 		public static void Wire<T0>(UnityEngine.Events.UnityEvent<T0> e, UnityEngine.Events.UnityAction<T0> call) { (e.persistent ?? (e.persistent = new List<Delegate>())).Add(call); }

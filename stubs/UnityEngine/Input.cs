@@ -27,6 +27,7 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), downNext = new HashSet<KeyCode>();
 		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		internal static Touch[] touchList = new Touch[0];
+		static int liftedAt = -1;
 		public static Vector3 mousePosition { get; internal set; }
 
 		internal static void Set(KeyCode k, bool pressed)
@@ -40,6 +41,14 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			down.Clear(); down.UnionWith(downNext); downNext.Clear();
+			if (liftedAt >= 0 && Time.frame > liftedAt) { touchList = new Touch[0]; liftedAt = -1; }
+		}
+
+		// No touches lifts the fingers: as on a phone, they are reported once more, with phase Ended, in the next frame.
+		internal static void SetTouches(Touch[] t)
+		{
+			liftedAt = t.Length > 0 ? -1 : Time.frame + 1;
+			touchList = t.Length > 0 ? t : System.Array.ConvertAll(touchList, l => new Touch { position = l.position, phase = TouchPhase.Ended });
 		}
 
 		internal static void Clear()
@@ -47,6 +56,7 @@ namespace UnityEngine
 			held.Clear(); down.Clear(); downNext.Clear();
 			axes.Clear();
 			touchList = new Touch[0];
+			liftedAt = -1;
 			mousePosition = Vector3.zero;
 		}
 

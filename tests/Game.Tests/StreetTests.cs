@@ -207,6 +207,22 @@ public class StreetTests
 	}
 
 	[Fact]
+	public void APatrolCarTakenFromTheTrafficMovesOnlyAsThePlayerDrivesIt()
+	{
+		GameObject player = City();
+		GameObject police = Play.Find("Car_police");
+		player.transform.position = police.transform.position + police.transform.right * -2f;
+		Play.Frames(1);
+		Play.Call("MainCamera", "button_USE");
+		// Set down at rest, with no input, it keeps no torque from the traffic AI.
+		police.GetComponent<Rigidbody>().velocity = Vector3.zero;
+		Vector3 from = police.transform.position;
+		Play.Wait(10f);
+		Assert.True(Vector3.Distance(from, police.transform.position) < 0.5f);
+		Assert.Equal(0f, police.GetComponent<CarControl>().Wheel_coll[2].motorTorque);
+	}
+
+	[Fact]
 	public void RammingThePoliceCarStartsTheArrestBarAndAPinningPoliceCarArrests()
 	{
 		GameObject player = City();
@@ -374,6 +390,26 @@ public class StreetTests
 	}
 
 	[Fact]
+	public void AWalkerKilledBetweenBlowsComesBackThrowingNoBlowAtAMissingTarget()
+	{
+		GameObject player = City();
+		GameObject man = Play.Find("Pedestrian_male");
+		Fight_Melee fists = man.GetComponent<Fight_Melee>();
+		man.SendMessage("ApplyAttackedGameObject", player.GetComponent<Fight_Melee>());
+		man.SendMessage("ApplyDamage", 10f);
+		for (int i = 0; i < 2000 && !(fists.Fist_Punch_State == 1 && fists.isCanPunch); i++)
+			Play.Frames(1);
+		man.SendMessage("ApplyDamage", 100f);
+		for (int i = 0; i < 3000 && man.activeSelf; i++)
+			Play.Frames(1);
+		for (int i = 0; i < 3000 && !man.activeSelf; i++)
+			Play.Frames(1);
+		Play.Wait(3f);
+		Assert.False(Play.Logged("Exception"));
+		Assert.Equal(0, fists.Fist_Punch_State);
+	}
+
+	[Fact]
 	public void ArmedBanditOnPatrolTurnsOnThePlayerShootsAndDies()
 	{
 		GameObject player = City();
@@ -393,5 +429,6 @@ public class StreetTests
 		Play.Frames(1);
 		Assert.Equal(AICharacterControl.MStates.Dead, bandit.GetComponent<AICharacterControl>().MoveState);
 		Assert.False(bandit.GetComponent<Collider>().enabled);
+		Assert.False(Play.Logged("CheckBots"));
 	}
 }
