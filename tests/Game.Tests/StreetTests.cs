@@ -399,6 +399,7 @@ public class StreetTests
 		man.SendMessage("ApplyDamage", 10f);
 		for (int i = 0; i < 2000 && !(fists.Fist_Punch_State == 1 && fists.isCanPunch); i++)
 			Play.Frames(1);
+		Assert.Equal(1, fists.Fist_Punch_State);
 		man.SendMessage("ApplyDamage", 100f);
 		for (int i = 0; i < 3000 && man.activeSelf; i++)
 			Play.Frames(1);
