@@ -147,6 +147,7 @@ public class AICharacterControl : MonoBehaviour
             {
                 MoveState = MStates.Walking;
                 target = null;
+                isExtraRotation = false;
                 curWeapon = WeaponName.knucle;
                 animator.SetFloat("MType_Move", 0f);
                 animator.SetFloat("MType_Reload", 0f);
@@ -219,6 +220,7 @@ public class AICharacterControl : MonoBehaviour
                     break;
                 case MStates.Walking:
                     isAim = false;
+                    agent.Resume();
                     if (TypeCharacter == HumanType.Pedestrian || TypeCharacter == HumanType.Cop)
                     {
                         targetPosition = scr_TSNavigation.waypoints[scr_TSNavigation.currentWaypoint].point;
@@ -348,6 +350,8 @@ public class AICharacterControl : MonoBehaviour
                     }
                     break;
                 case AStates.MoveToTarget:
+                    // Shooting stopped the agent; the chase walks it again.
+                    agent.Resume();
                     if (curWeapon == WeaponName.knucle && !isPlayer)
                     {
                         RaycastHit hit_Ray;
@@ -450,7 +454,8 @@ public class AICharacterControl : MonoBehaviour
     /// </summary>
     private void Shooting()
     {
-        // Stops the agent on every call, including frames spent on cooldown.
+        // Stops the agent on every call, including frames spent on cooldown, until a chase or walk
+        // resumes it.
         agent.Stop();
         if (isCanShoot)
         {

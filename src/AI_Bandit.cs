@@ -75,6 +75,7 @@ public class AI_Bandit : MonoBehaviour
 						else
 						{
 							isAiming = false;
+							isAttak = false;
 						}
 						if (weapon == CharacterWeapon.knucle)
 							navMeshAgent.stoppingDistance = 1;
@@ -83,6 +84,7 @@ public class AI_Bandit : MonoBehaviour
 					{
                     navMeshAgent.stoppingDistance = 0.5f;
 						isAiming = false;
+						isAttak = false;
 					}
 				}
 			}
@@ -102,7 +104,7 @@ public class AI_Bandit : MonoBehaviour
 		}
 		if (actionState == CharacterActionStates.patrol)
 		{
-			Vector3 lookDir = myTransform.position + Vector3.up - (Player.transform.position + Vector3.up);
+			Vector3 lookDir = Player.transform.position + Vector3.up - (myTransform.position + Vector3.up);
 
 			// Put the look target in the local space of the object.
 			Vector3 localLookDir = this.transform.InverseTransformDirection(lookDir);

@@ -37,7 +37,7 @@ public class PedestrianController:MonoBehaviour
 
 	void UpdateSpeed(out float carSpeed)
 	{
-		carSpeed = body.velocity.z;
+		carSpeed = my_transform.InverseTransformDirection(body.velocity).z;
 	}
 
 	void OnAIUpdate(float steering, float brake, float throttle, bool isUpSideDown)

@@ -171,6 +171,7 @@ public class car_sensor_AI : MonoBehaviour {
 		}
 		
 		//Far away center sensor to make more clear path.
+		sensorStartPos += transform.right * frontSensorSideDist;
 		if(avoidSenstivity == 0)
 			if (Physics.Raycast(sensorStartPos, transform.forward, out hit, sensorLength)) {
 				if(hit.transform.tag != "TrafficCar") {
@@ -185,8 +186,8 @@ public class car_sensor_AI : MonoBehaviour {
 				}
 			}
 		
-		// hit holds the result of whichever raycast ran last in this method.
-		if(hit.distance < 2 && CarControl_scr.Speed < 2 && inSector == true){
+		// hit holds the result of whichever raycast ran last in this method; a miss has no collider.
+		if(hit.collider != null && hit.distance < 2 && CarControl_scr.Speed < 2 && inSector == true){
 			this.reverse = true;
 		}
 		

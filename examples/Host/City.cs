@@ -97,6 +97,8 @@ public static partial class Scenes
 		old.AddComponent<TSTrafficAI>();
 		Fill(Add<PedestrianController>(old, w => w.loot = LootMoney), old.transform);
 		GameObject bandit = Human(Go("Bandit", null, C + V(25, 0, -25)), HumanType.Bandit, Sex.male, null, true);
+		// He faces away from where the player lands, so he patrols until the player comes into his view.
+		bandit.transform.rotation = Quaternion.Euler(0, 135, 0);
 		GameObject gun = Go("WeaponObj", bandit.transform, V(0.3f, 1.3f, 0.3f), typeof(GTA_WeaponManager));
 		Go("muzzle", gun.transform, V(0, 0, 0.3f));
 		Add<AI_Bandit>(bandit, b =>

@@ -14,13 +14,11 @@ namespace UnityEngine
 			set { SetDestination(value); }
 		}
 
-		// A new destination also ends a Stop(), as in Unity 4; the scripts stop their agents every
-		// shooting frame and only ever chase again through SetDestination.
+		// As in Unity 5, a new destination does not end a Stop(); only Resume() does.
 		public bool SetDestination(Vector3 target)
 		{
 			this.target = target;
 			hasPath = true;
-			stopped = false;
 			return true;
 		}
 
@@ -49,6 +47,8 @@ namespace UnityEngine
 		}
 
 		public void Stop() { stopped = true; }
+
+		public void Resume() { stopped = false; }
 
 		public bool Warp(Vector3 newPosition)
 		{

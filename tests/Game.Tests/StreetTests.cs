@@ -340,6 +340,58 @@ public class StreetTests
 	}
 
 	[Fact]
+	public void ArmedCopShootsWithinRangeAndChasesAPlayerWhoGetsAway()
+	{
+		GameObject player = City();
+		GameObject cop = Play.Find("Cop");
+		cop.transform.position = player.transform.position + player.transform.forward * 8f;
+		int hp = UI_element.HP_player;
+		UI_element.cop_level = 2.5f;
+		for (int i = 0; i < 20 && UI_element.HP_player == hp; i++)
+			Play.Wait(0.5f);
+		Assert.True(UI_element.HP_player < hp, "the cop's shots hurt the player");
+		// Out of range, the stopped agent must walk again.
+		player.transform.position += (player.transform.position - cop.transform.position).normalized * 20f;
+		float gap = Vector3.Distance(player.transform.position, cop.transform.position);
+		Play.Wait(3f);
+		Assert.True(Vector3.Distance(player.transform.position, cop.transform.position) < gap - 3f);
+	}
+
+	[Fact]
+	public void CopWhoFoughtWithFistsWalksHisRoundFacingItOnceTheStarsAreGone()
+	{
+		GameObject player = City();
+		AICharacterControl cop = Play.Get<AICharacterControl>("Cop");
+		cop.transform.position = player.transform.position + player.transform.forward * 1.5f;
+		cop.transform.rotation = Quaternion.LookRotation(-player.transform.forward);
+		UI_element.cop_level = 1.5f;
+		Play.Wait(2f);
+		Assert.True(cop.isExtraRotation, "he turned on the player to fight");
+		UI_element.cop_level = 0f;
+		Play.Wait(3f);
+		Vector3 way = cop.scr_TSNavigation.waypoints[cop.scr_TSNavigation.currentWaypoint].point - cop.transform.position;
+		way.y = 0f;
+		Assert.True(Vector3.Angle(cop.transform.forward, way) < 10f);
+	}
+
+	[Fact]
+	public void ChasingPoliceCarStoppedByAWallAtItsSideDrivesOnRatherThanReversing()
+	{
+		GameObject player = City();
+		GameObject police = Play.Find("Car_police");
+		CarControl car = police.GetComponent<CarControl>();
+		police.transform.position = player.transform.position + Vector3.forward * 30f;
+		police.transform.rotation = Quaternion.identity;
+		UI_element.cop_level = 2.5f;
+		Play.Frames(2);
+		Assert.True(car.search_target);
+		police.GetComponent<Rigidbody>().velocity = Vector3.zero;
+		Play.Find("Quarry_wall").transform.position = police.transform.position + Vector3.right * 1.5f;
+		Play.Frames(2);
+		Assert.Equal(1.5f, car.motorInput);
+	}
+
+	[Fact]
 	public void WalkersWalkFleeOrFightBackAndDieLeavingMoneyThenReturn()
 	{
 		GameObject player = City();
@@ -380,6 +432,11 @@ public class StreetTests
 		// The old-style walker: ten seconds down, then loot and back at the respawn point.
 		GameObject old = Play.Find("Walker_old");
 		PedestrianController walker = old.GetComponent<PedestrianController>();
+		// Heading along x well over walking pace, he brakes: the traffic AI reads his forward speed.
+		old.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		old.GetComponent<Rigidbody>().velocity = old.transform.forward * 15f;
+		Play.Frames(1);
+		Assert.Equal(0f, walker.speed);
 		walker.SendMessage("ApplyDamage", 120f);
 		Play.Wait(9.9f);
 		Assert.True(walker.HP_enemy <= 0f);
@@ -416,9 +473,12 @@ public class StreetTests
 		GameObject player = City();
 		GameObject bandit = Play.Find("Bandit");
 		bandit.transform.position = player.transform.position + player.transform.forward * 8f;
+		// Facing away, he doesn't see the player behind him; turned toward him, he attacks.
 		bandit.transform.rotation = player.transform.rotation;
 		int hp = UI_element.HP_player;
+		Play.Frames(5);
 		Assert.Equal(CharacterActionStates.patrol, bandit.GetComponent<AI_Bandit>().actionState);
+		bandit.transform.rotation = Quaternion.LookRotation(-player.transform.forward);
 		// Shots spread at random; within 10 s some find the player.
 		for (int i = 0; i < 20 && UI_element.HP_player == hp; i++)
 			Play.Wait(0.5f);
