@@ -295,6 +295,9 @@ public class UI_element : MonoBehaviour
                 IsMissionPaused(false);
             }
 
+            // With no stars the countdown waits at 30 seconds for the next low level.
+            timer_cop_level = 30f;
+
             if (Application.loadedLevelName == "testlevel")
             {
                 cops_stars.enabled = false;
@@ -526,6 +529,9 @@ public class UI_element : MonoBehaviour
         {
             pl_m -= price_goods;
             PlayerPrefs.SetInt("pl_m", pl_m);
+            // The counter drops with the balance, so the loot path shows what was bought, not a
+            // money message.
+            temp_pl_m = pl_m;
 
             if (text_buy_info.text == "Glock 18")
             {

@@ -98,6 +98,10 @@ public class CityTests
 		Assert.Equal(0f, UI_element.cop_level);
 		Assert.False(ui.radar.CopsSearch);
 		Assert.Equal(0f, police.color.a);
+		// A later low level gets the whole countdown again.
+		UI_element.cop_level = 1f;
+		Play.Wait(1f);
+		Assert.Equal(1f, UI_element.cop_level);
 	}
 
 	// A full bar takes 15 s beside the police car and 2 s longer for every metre; beyond 10 m it drains,
@@ -146,6 +150,7 @@ public class CityTests
 		Play.Call("MainCamera", "button_buy");
 		Play.Frames(2);
 		Assert.Equal(250, PlayerPrefs.GetInt("pl_m"));
+		Assert.Equal("+30 Uzi ammo", ui.text_loot_info.text);
 		Assert.Equal(1, PlayerPrefs.GetInt("buy_gun_2"));
 		Assert.Equal(1, ui.buy_gun[2]);
 		// The 30 rounds bought go through the player's controller into the Uzi's clip.
