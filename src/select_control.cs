@@ -40,6 +40,7 @@ public class select_control : MonoBehaviour {
 			// takes 100 damage.
 			if(HP.HP <= 0 && UI_element.status_player == true) {
 				GetOut ();
+				state_USE = 0;
 				player.SendMessage ("ApplyDamage",100);
 			}
 			

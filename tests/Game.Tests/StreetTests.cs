@@ -265,6 +265,7 @@ public class StreetTests
 		Play.Call("MainCamera", "button_USE");
 		taxi.SendMessage("ApplyDamage", 100f);
 		Play.Frames(2);
+		Assert.Equal(0, Play.One<select_control>().state_USE);
 		Assert.False(UI_element.status_player);
 		Assert.Null(player.transform.parent);
 		Assert.Equal(0, UI_element.HP_player);
