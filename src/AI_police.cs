@@ -391,6 +391,7 @@ public class AI_police : MonoBehaviour {
     myTransform.rotation = Quaternion.Euler(0,0,0);
 		anim.applyRootMotion = false;
   HP_enemy = 100;
+  temp_hp = HP_enemy;
 	
 }
 }

@@ -436,6 +436,7 @@ public class Dim_AI_police : MonoBehaviour {
 		// Cleared last so that Update can detect the next death.
 		anim.applyRootMotion = false;
 		HP_enemy = 100;
+		temp_hp = HP_enemy;
 		
 		
 	}
