@@ -47,7 +47,8 @@ public class flashers : MonoBehaviour {
 			}
 		} else {
 			if(sound_Siren.isPlaying) sound_Siren.Stop();
-			if (timer_select != 0.3f) {
+			// Right after a swap the timer is back at 0.3 with one colour still lit.
+			if (timer_select != 0.3f || flashers_White[0].activeSelf != flashers_red[0].activeSelf) {
 				for (int i = 0; i < flashers_White.Length; i++) {
 					flashers_White[i].SetActive(false);
 					flashers_red[i].SetActive(false);
