@@ -85,7 +85,7 @@ public class AI_police : MonoBehaviour {
 	
 	void UpdateSpeed(out float carSpeed)
   {
-			carSpeed = attak?0.0f:body.velocity.z;
+			carSpeed = attak?0.0f:myTransform.InverseTransformDirection(body.velocity).z;
   }
 
   void OnAIUpdate(float steering, float brake, float throttle, bool isUpSideDown)

@@ -101,7 +101,7 @@ public class Dim_AI_police : MonoBehaviour {
 	void UpdateSpeed(out float carSpeed)
 	{
 		// Reports zero speed to the traffic system while attacking.
-		carSpeed = (!attak) ? body.velocity.z : 0.0f;
+		carSpeed = (!attak) ? myTransform.InverseTransformDirection(body.velocity).z : 0.0f;
 	}
 	
 	void OnAIUpdate(float steering, float brake, float throttle, bool isUpSideDown)
