@@ -107,7 +107,8 @@ public class Fight_Melee : MonoBehaviour
 
 	/// <summary>
 	/// Called by animation events with the attack type. It clears Type_melee_attack and frees
-	/// isCanPunch, so Combos_Play can start the next link of the chain on the following frame.
+	/// isCanPunch, so Combos_Play can start the next link of the chain on the following frame. The hit
+	/// goes to the target only while there is one.
 	/// </summary>
 	public void Event_kick(int i)
 	{
@@ -121,7 +122,7 @@ public class Fight_Melee : MonoBehaviour
 		this.anim.SetInteger("Type_melee_attack", 0);
 		this.isCanPunch = true;
 		this.t_kick = i;
-		this.Send_Messages(i);
+		if (this.Target) this.Send_Messages(i);
 	}
 
 	/// <summary>
@@ -192,8 +193,8 @@ public class Fight_Melee : MonoBehaviour
 				break;
 			case 3:
 				this.isCanPunch = false;
-				// At this step the earlier timer is not stopped before a new one starts.
 				this.Fist_Punch_State = 4;
+				base.StopCoroutine("Zeroing_Punch_Count");
 				base.StartCoroutine("Zeroing_Punch_Count", 1f);
 				break;
 			}

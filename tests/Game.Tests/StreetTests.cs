@@ -61,6 +61,7 @@ public class StreetTests
 		Buttons("2");
 		Play.Wait(1f);
 		Assert.Equal(100, UI_element.HP_player);
+		Assert.False(Play.Logged("Exception"));
 		HP_Character walker = Opponent(player, Play.Find("Pedestrian_female"), 1.1f).GetComponent<HP_Character>();
 		Fight_Melee fists = player.GetComponent<Fight_Melee>();
 		Assert.Equal(walker.gameObject, fists.Target);
