@@ -115,7 +115,7 @@ public class HP_Character : MonoBehaviour
 				GetComponent<Rigidbody>().useGravity = false;
 				
 				colliderCharacter.enabled = false;
-				// Collider stays off until drop_false re-enables it after 2.5 s.
+				// Collider stays off until drop_false re-enables it after 2.5 s, if still alive.
 				StartCoroutine(drop_false());
 				
 				scr_AICharacterControl.animator.SetBool("isStandup",true);
@@ -355,10 +355,11 @@ public class HP_Character : MonoBehaviour
 			
 		GetComponent<Rigidbody>().isKinematic = true;
 		
-		if(curHP <= 0)
-		StopCoroutine("drop_false");
-		
 		yield return new WaitForSeconds(2.5f);
+		
+		// A character dead by now stays down.
+		if(curHP <= 0)
+		yield break;
 		
 		scr_AICharacterControl.character.DropFunction(false,false);
 		

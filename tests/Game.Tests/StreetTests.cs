@@ -148,6 +148,25 @@ public class StreetTests
 		Assert.Equal(hp == 0f, h.GetComponent<AICharacterControl>().MoveState == AICharacterControl.MStates.Dead || UI_element.HP_player == 0);
 	}
 
+	// Killed by a knock-down, or while down from one, a walker stays down when the knock-down's 2.5 s are over.
+	[Fact]
+	public void AWalkerKilledByOrDuringAKnockDownStaysDown()
+	{
+		City();
+		HP_Character he = Play.Get<HP_Character>("Pedestrian_male"), she = Play.Get<HP_Character>("Pedestrian_female");
+		he.SendMessage("ApplyDamage", 70f);
+		he.SendMessage("ApplyDamage", 99f);
+		she.SendMessage("ApplyDamage", 99f);
+		she.SendMessage("ApplyDamage", 100f);
+		Play.Wait(3f);
+		foreach (HP_Character h in new[] { he, she })
+		{
+			Assert.Equal(AICharacterControl.MStates.Dead, h.GetComponent<AICharacterControl>().MoveState);
+			Assert.False(h.GetComponent<Collider>().enabled);
+			Assert.True(h.GetComponent<Rigidbody>().isKinematic);
+		}
+	}
+
 	[Fact]
 	public void PlayerGetsIntoACarDrivesItGetsOutAndWrecksAreReplaced()
 	{
