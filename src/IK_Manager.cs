@@ -185,6 +185,10 @@ public class IK_Manager : MonoBehaviour
                             {
                                 anim_button_pick.SetBool("isPick", true);
                             }
+                            else
+                            {
+                                anim_button_pick.SetBool("isPick", false);
+                            }
                         }
                         else
                         {

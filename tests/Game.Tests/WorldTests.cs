@@ -105,6 +105,27 @@ public class WorldTests
 		Assert.InRange(boom.cutoffFrequency, 100f, 4000f);
 	}
 
+	// With a quarry stone in hand the pick-up prompt shows facing the truck within 2 units, and goes further off.
+	[Fact]
+	public void CarriedStonesPromptShowsOnlyNearTheTruck()
+	{
+		City();
+		GameObject truck = GetIn("Car_player_6");
+		UI_element ui = Play.One<UI_element>();
+		ui.button_USE.onClick.Invoke();
+		Player.transform.rotation = Quaternion.Euler(0, 90, 0);
+		Player.transform.position = Play.One<Missions_TorveVel>().Stones[0].transform.position - new Vector3(0.7f, 0, 0);
+		Play.Frames(3);
+		ui.button_PickUpDown.onClick.Invoke();
+		Animator prompt = Player.GetComponent<IK_Manager>().anim_button_pick;
+		Player.transform.position = truck.transform.position - new Vector3(2.5f, 0, 0);
+		Play.Frames(3);
+		Assert.True(prompt.GetBool("isPick"));
+		Player.transform.position -= new Vector3(3f, 0, 0);
+		Play.Frames(3);
+		Assert.False(prompt.GetBool("isPick"));
+	}
+
 	// Left hand on the gun's IK goal with a gun out, off with fists or while reloading.
 	[Fact]
 	public void LeftHandHoldsTheGunOnlyWhileAGunIsOutAndNotReloading()
