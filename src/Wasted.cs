@@ -112,6 +112,7 @@ public class Wasted : MonoBehaviour
             this.Radar.SetActive(true);
             Time.timeScale = 1f;
             scr_GrayscaleEffect.enabled = false;
+            AudioSource_Heart.Stop();
             gameObject.SetActive(false);
             // Cleared here, so the next enable shows "Wasted" unless the flag is set again.
             isMissionFail = false;

@@ -73,6 +73,18 @@ public class WorldTests
 		Assert.True(joe.k == null);
 	}
 
+	// A failed mission gives play back with the radar on and the heartbeat of its slow motion stopped.
+	[Fact]
+	public void AFailedMissionGivesPlayBackWithoutTheHeartbeat()
+	{
+		City();
+		Play.One<Mission_Controller>().EndMission(true);
+		Play.Wait(4.5f);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(Play.One<Radar>().gameObject.activeSelf);
+		Assert.False(Camera.main.transform.Find("Wasted_Heart").GetComponent<AudioSource>().isPlaying);
+	}
+
 	// The mouse held down fires one trail per raycastRate from the hand to the hit; each fades and goes.
 	[Fact]
 	public void HeldMouseDrawsATrailEveryTenthOfASecondThatFadesAway()
