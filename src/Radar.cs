@@ -69,7 +69,8 @@ public class Radar : MonoBehaviour{
 	private Camera  radarCam;
 	private GameObject radarBG; 
 	private Vector2 pivot;
-	void Start () {
+	// Awake, so the lists are made before any RadarTarget's Start adds to them.
+	void Awake () {
 		Initialisation();		
 	}
 
@@ -101,6 +102,8 @@ public class Radar : MonoBehaviour{
 		}
 		
 		radarCam.orthographicSize = renderSize;
+		// Once a frame, however many cops flash with it.
+		if (Cops) temptime += Time.deltaTime;
 		
 		//Определяем положение и размер стрелок на радаре исходя из положения и разворота их целей
 		for (int i = 0; i < enemyTargets.Count; i++ ){	
@@ -108,11 +111,9 @@ public class Radar : MonoBehaviour{
 			Quaternion rotation;
             Color temp = borders[i].GetComponent<SpriteRenderer>().material.color;
             RadarTarget curenemyradar = enemyTargets[i].GetComponent<RadarTarget>();
-			// The arrow keeps its target's x and z, but its height comes from its own k arrow, so
-			// arrows stack at different heights.
-			target[i].transform.position = new Vector3(enemyTargets[i].transform.position.x, curenemyradar.k.transform.position.y , enemyTargets[i].transform.position.z);
-			// This null check comes after curenemyradar.k has already been read above, so a target
-			// without a RadarTarget fails before reaching it.
+			// The arrow keeps its target's x and z, but its height comes from its own k arrow (or,
+			// without a RadarTarget, its own), so arrows stack at different heights.
+			target[i].transform.position = new Vector3(enemyTargets[i].transform.position.x, (curenemyradar ? curenemyradar.k : target[i]).transform.position.y , enemyTargets[i].transform.position.z);
 			if (curenemyradar && mainTarget)
 			{
 				// Cop arrows follow their own heading; all other arrows use the main target's
@@ -132,6 +133,8 @@ public class Radar : MonoBehaviour{
 			target[i].transform.localScale = new Vector3(arrowsScale, arrowsScale, arrowsScale);
 			borders[i].transform.rotation = rotation;
 			borders[i].transform.localScale = new Vector3(arrowsScale, arrowsScale, arrowsScale);
+			// Without a RadarTarget the arrows keep the colours createEnemieArows gave them.
+			if (!curenemyradar) continue;
 			// A disabled RadarTarget makes both of its arrows fully transparent.
 			if (curenemyradar.enabled)
 			{
@@ -228,7 +231,6 @@ public class Radar : MonoBehaviour{
 		if (Cops) {
 			// Cop arrows flash red then blue, one second each, cycling every two seconds. The
 			// reset goes to 0.01 because the red band needs temptime greater than 0.
-			temptime += Time.deltaTime;
 			if (temptime > 0f  && temptime < 1f)
 			{
 				currentcolor = Color.red;
@@ -300,9 +302,8 @@ public class Radar : MonoBehaviour{
                 tempColor[3] = new Color(0, (float)UnityEngine.Random.Range(128, 255) / 255, 1, ArrowsTransparency);
                 tempColor[4] = new Color((float)UnityEngine.Random.Range(0, 255) / 255, 1, 0, ArrowsTransparency);
                 tempColor[5] = new Color((float)UnityEngine.Random.Range(128, 255) / 255, 0, 1, ArrowsTransparency);
-                // The integer overload of Random.Range excludes 5, so tempColor[5] is never
-                // chosen.
-                int randomnum = UnityEngine.Random.Range(0, 5);
+                // The integer overload of Random.Range excludes its upper bound.
+                int randomnum = UnityEngine.Random.Range(0, 6);
                 target[i].GetComponent<SpriteRenderer>().material.color = tempColor[randomnum];
                 borders[i].GetComponent<SpriteRenderer>().material.color = tempColor[randomnum];
 			}

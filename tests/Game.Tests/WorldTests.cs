@@ -73,6 +73,20 @@ public class WorldTests
 		Assert.True(joe.k == null);
 	}
 
+	// Wanted, police arrows flash a second red, then a second blue, as fast with two cars on the radar as with one.
+	[Fact]
+	public void PoliceArrowsFlashRedThenBlueEachForASecondHoweverManyCars()
+	{
+		City();
+		Object.Instantiate(Prefabs.PoliceCar, Player.transform.position + new Vector3(20, 0, 0), Quaternion.identity);
+		SpriteRenderer arrow = Play.Get<RadarTarget>("Car_police").k.GetComponent<SpriteRenderer>();
+		UI_element.cop_level = 2.5f;
+		Play.Wait(0.75f);
+		Assert.Equal(Color.red, arrow.material.color);
+		Play.Wait(0.5f);
+		Assert.Equal(Color.blue, arrow.material.color);
+	}
+
 	// A failed mission gives play back with the radar on and the heartbeat of its slow motion stopped.
 	[Fact]
 	public void AFailedMissionGivesPlayBackWithoutTheHeartbeat()
