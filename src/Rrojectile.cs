@@ -70,9 +70,9 @@ public class Rrojectile : MonoBehaviour
 		//explosion muffler
 		AudioLowPassFilter LowPass = explosionInstance.GetComponent<AudioLowPassFilter>();
 		AudioListener AL = FindObjectOfType(typeof(AudioListener)) as AudioListener;
-		// Each unit of distance from the listener lowers the upper bound by 200 Hz. For example,
-		// 20 units away caps the cutoff at 6000 Hz, so distant blasts sound muffled.
-		LowPass.cutoffFrequency = Mathf.Clamp(LowPass.cutoffFrequency, 100, 10000 - Vector3.Distance (explosionInstance.transform.position, AL.transform.position) * 200);
+		// Each unit of distance from the listener lowers the upper bound by 200 Hz, down to 100 Hz. For
+		// example, 20 units away caps the cutoff at 6000 Hz, so distant blasts sound muffled.
+		LowPass.cutoffFrequency = Mathf.Clamp(LowPass.cutoffFrequency, 100, Mathf.Max(100, 10000 - Vector3.Distance (explosionInstance.transform.position, AL.transform.position) * 200));
 
 
 		explosionInstance.audio.Play ();

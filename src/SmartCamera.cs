@@ -69,10 +69,10 @@ public class SmartCamera : MonoBehaviour
 	}
 	//плавная камера
 	void smoothCamMethod(){
-		smooth = 4;
 		// With a factor of deltaTime × 4 at 60 fps, the camera covers about 6.7% of the remaining
-		// gap each frame.
+		// gap each frame; occludeRay raises it to 10 for the frame a wall is in the way.
 		transform.position = Vector3.Lerp (transform.position, camPosition, Time.deltaTime * smooth);
+		smooth = 4;
 	}
 	//проверка столкновения камеры со стенами, при обнаружении фиксируется выталкивание камеры
 	void occludeRay(ref Vector3 targetFollow){
