@@ -73,6 +73,32 @@ public class WorldTests
 		Assert.True(joe.k == null);
 	}
 
+	// Wanted, police arrows flash a second red, then a second blue, as fast with two cars on the radar as with one.
+	[Fact]
+	public void PoliceArrowsFlashRedThenBlueEachForASecondHoweverManyCars()
+	{
+		City();
+		Object.Instantiate(Prefabs.PoliceCar, Player.transform.position + new Vector3(20, 0, 0), Quaternion.identity);
+		SpriteRenderer arrow = Play.Get<RadarTarget>("Car_police").k.GetComponent<SpriteRenderer>();
+		UI_element.cop_level = 2.5f;
+		Play.Wait(0.75f);
+		Assert.Equal(Color.red, arrow.material.color);
+		Play.Wait(0.5f);
+		Assert.Equal(Color.blue, arrow.material.color);
+	}
+
+	// A failed mission gives play back with the radar on and the heartbeat of its slow motion stopped.
+	[Fact]
+	public void AFailedMissionGivesPlayBackWithoutTheHeartbeat()
+	{
+		City();
+		Play.One<Mission_Controller>().EndMission(true);
+		Play.Wait(4.5f);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(Play.One<Radar>().gameObject.activeSelf);
+		Assert.False(Camera.main.transform.Find("Wasted_Heart").GetComponent<AudioSource>().isPlaying);
+	}
+
 	// The mouse held down fires one trail per raycastRate from the hand to the hit; each fades and goes.
 	[Fact]
 	public void HeldMouseDrawsATrailEveryTenthOfASecondThatFadesAway()
@@ -103,6 +129,27 @@ public class WorldTests
 		Assert.False(smoke.emit);
 		AudioLowPassFilter boom = Play.One<AudioLowPassFilter>();
 		Assert.InRange(boom.cutoffFrequency, 100f, 4000f);
+	}
+
+	// With a quarry stone in hand the pick-up prompt shows facing the truck within 2 units, and goes further off.
+	[Fact]
+	public void CarriedStonesPromptShowsOnlyNearTheTruck()
+	{
+		City();
+		GameObject truck = GetIn("Car_player_6");
+		UI_element ui = Play.One<UI_element>();
+		ui.button_USE.onClick.Invoke();
+		Player.transform.rotation = Quaternion.Euler(0, 90, 0);
+		Player.transform.position = Play.One<Missions_TorveVel>().Stones[0].transform.position - new Vector3(0.7f, 0, 0);
+		Play.Frames(3);
+		ui.button_PickUpDown.onClick.Invoke();
+		Animator prompt = Player.GetComponent<IK_Manager>().anim_button_pick;
+		Player.transform.position = truck.transform.position - new Vector3(2.5f, 0, 0);
+		Play.Frames(3);
+		Assert.True(prompt.GetBool("isPick"));
+		Player.transform.position -= new Vector3(3f, 0, 0);
+		Play.Frames(3);
+		Assert.False(prompt.GetBool("isPick"));
 	}
 
 	// Left hand on the gun's IK goal with a gun out, off with fists or while reloading.
