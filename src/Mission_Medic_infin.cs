@@ -78,11 +78,13 @@ public class Mission_Medic_infin : MonoBehaviour
             if (_HP_obj.HP <= 0)
             {
                 End_Mission();
+                return;
             }
             if (timer_ <= 0)
             {
                 scr_Mission_Controller.add_Message(0, 2, 0);
                 End_Mission();
+                return;
             }
             // Other scripts add time by setting Add_Timer; it is applied and cleared within one
             // frame.
@@ -116,10 +118,6 @@ public class Mission_Medic_infin : MonoBehaviour
             // all Count_Mission waypoints for it are done.
             if (isRetransform)
             {
-                if (Count_Mission == LVL_Mission)
-                {
-                    Mission_Steal_Next_State();
-                }
                 if (Steal_Count > 0)
                 {
                     // Pay per patient grows with level: 2 patients at level 3 give 2 * (10 + 4.2)
@@ -127,6 +125,10 @@ public class Mission_Medic_infin : MonoBehaviour
                     float an = Steal_Count * (10 + LVL_Mission * 1.4f);
                     scr_Mission_Controller.Message_AddTime(0, (int)an);
                     scr_Mission_Controller.SaveLoadMoney((int)an);
+                }
+                if (Count_Mission == LVL_Mission)
+                {
+                    Mission_Steal_Next_State();
                 }
                 Steal_Count = 0;
 
@@ -211,7 +213,6 @@ public class Mission_Medic_infin : MonoBehaviour
         if (temp_LVL_Mission < LVL_Mission)
         {
             scr_Mission_Controller.add_Message(1, 1, LVL_Mission);
-            temp_Waypoints = new GameObject[LVL_Mission];
             int temp_WP;
             // Level is capped at the waypoint count, because the loop below must find an inactive
             // waypoint each pass.
@@ -224,6 +225,7 @@ public class Mission_Medic_infin : MonoBehaviour
             {
                 temp_WP = LVL_Mission;
             }
+            temp_Waypoints = new GameObject[temp_WP];
             for (int i = 0; i < temp_WP; i++)
             {
                 RandomInt = Random.Range(0, Waypoints.Length);
@@ -250,7 +252,7 @@ public class Mission_Medic_infin : MonoBehaviour
         for (int i = 0; i < Test.Length; ++i)
         {
             Waypoints[i] = Test[i].GetComponent<Mission_AddTimer>();
-            Waypoints[i].scr_Mission_Controller = scr_Mission_Controller;
+            Waypoints[i].scr_Mission_Controller = GetComponent<Mission_Controller>();
         }
     }
 }

@@ -239,9 +239,9 @@ public class MissionTests
 		Assert.Equal("+10 sec", Con.Text_Infin_addTime.text);
 		Assert.True(medic.Waypoint_Finish.gameObject.activeSelf);
 		Enter(medic.Waypoint_Finish.gameObject);
-		// One patient pays 10 + 1.4 a level, at the level just reached (2): 12.8, cut to 12.
-		Assert.Equal(12, PlayerPrefs.GetInt("pl_m"));
-		Assert.Equal("+12 $", Con.Text_Infin_addMoney.text);
+		// One patient pays 10 + 1.4 a level, at the level he was picked up on (1): 11.4, cut to 11.
+		Assert.Equal(11, PlayerPrefs.GetInt("pl_m"));
+		Assert.Equal("+11 $", Con.Text_Infin_addMoney.text);
 		Assert.Equal("Level: 2", Con.Text_lvl_mission.text);
 		Assert.Equal(2, medic.Waypoints.Count(w => w.gameObject.activeSelf));
 
@@ -250,6 +250,27 @@ public class MissionTests
 		Assert.Equal(Localization.mission_task[4], Con.Text_Message.text);
 		Assert.Equal(0, medic.Waypoints.Count(w => w.gameObject.activeSelf));
 		Assert.False(Con.UI_info_infinity_missions.activeSelf);
+	}
+
+	// One stop only: level 2 stays at one patient. The clock runs out; the next run deals its stop again.
+	[Fact]
+	public void AmbulanceJobWithOneStopEndsOnTheClockAndRunsAgain()
+	{
+		Load();
+		Mission_Medic_infin medic = Play.One<Mission_Medic_infin>();
+		medic.Waypoints = new[] { medic.Waypoints[2] }; // north-east: the patrol car may push the ambulance south
+		GameObject stop = medic.Waypoints[0].gameObject;
+		StartJob("Car_medic");
+		Enter(stop);
+		Enter(medic.Waypoint_Finish.gameObject);
+		Assert.True(stop.activeSelf);
+		Play.Wait(130.5f); // 120 s and the stop's 10
+		Assert.False(medic.isMission);
+		Assert.False(Play.Logged("Exception"), string.Join("\n", Play.Log));
+		Use();
+		StartJob("Car_medic");
+		Assert.True(stop.activeSelf);
+		Assert.True(Con.UI_info_infinity_missions.activeSelf);
 	}
 
 	[Fact]
