@@ -80,7 +80,7 @@ public class Mission_Pizza_infin : MonoBehaviour {
 
 	void Update() {
 
-		if (Input.GetKey(KeyCode.E))
+		if (Input.GetKey(KeyCode.E) && isMission && !temp_pick_obj)
 		{
 			Button_UP();
 		}
@@ -244,6 +244,8 @@ public class Mission_Pizza_infin : MonoBehaviour {
 
 	public void Start_Mission() 
 	{
+		// The old car goes here; a wreck's pending Clean_Car would take the new one.
+		StopCoroutine("Clean_Car");
 		if (temp_Car_obj)
 		{
 			Destroy(temp_Car_obj);
@@ -507,7 +509,7 @@ public class Mission_Pizza_infin : MonoBehaviour {
 	{
 		// Reads the IK manager's last hit; picking up works only on Steal-tagged objects and only
 		// when Button_Fire is hidden.
-		if (_IK_Manager._hit.collider.gameObject.tag == "Steal") {
+		if (_IK_Manager._hit.collider && _IK_Manager._hit.collider.gameObject.tag == "Steal") {
 			if(!scr_Mission_Controller.Button_Fire.gameObject.activeSelf)
 			{
 				temp_pick_obj = _IK_Manager._hit.collider.gameObject;
@@ -658,7 +660,7 @@ public class Mission_Pizza_infin : MonoBehaviour {
 		for (int i = 0; i < Test.Length; i++)
 		{
 			Waypoints[i] = Test[i].GetComponent<RadarTarget>();
-			Test[i].GetComponent<Mission_AddTimer>().scr_Mission_Controller = scr_Mission_Controller;
+			Test[i].GetComponent<Mission_AddTimer>().scr_Mission_Controller = GetComponent<Mission_Controller>();
 		}
 			
 		

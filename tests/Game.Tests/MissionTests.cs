@@ -75,6 +75,14 @@ public class MissionTests
 		Play.Wait(0.4f);
 	}
 
+	// The pick-up key held for one frame.
+	static void KeyE()
+	{
+		Engine.SetKey(KeyCode.E, true);
+		Play.Frames(1);
+		Engine.SetKey(KeyCode.E, false);
+	}
+
 	static void StartJob(string car)
 	{
 		GetIn(car);
@@ -162,6 +170,7 @@ public class MissionTests
 	{
 		Load();
 		Mission_Pizza_infin pizza = Play.One<Mission_Pizza_infin>();
+		KeyE(); // before any job: nothing to pick
 		StartPizza();
 		Assert.True(pizza.isMission);
 		Assert.Equal(Localization.mission_text[2], Con.Text_Briefing.text);
@@ -169,6 +178,8 @@ public class MissionTests
 		Play.Frames(2);
 		Assert.Equal(Localization.mission_task[2] + " 1", Con.Text_Message.text);
 		Assert.Equal("Free places: 3", Con.Text_Free_Place.text);
+		Play.One<UI_element>().button_PickUpDown.onClick.Invoke(); // nothing in front
+		Assert.False(Play.Logged("Exception"), string.Join("\n", Play.Log));
 
 		// Level 1: one box, carried to the pizza car and put in.
 		GameObject box = GameObject.FindGameObjectsWithTag("Steal").Single();
@@ -194,6 +205,13 @@ public class MissionTests
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("Steal").Length);
 		// The car stops and the player is put out for the next boxes.
 		Assert.Equal(0, Control.state_USE);
+		// With a box in hand the key does not take the other one.
+		GameObject[] boxes = GameObject.FindGameObjectsWithTag("Steal");
+		Face(boxes[0], 0.7f);
+		KeyE();
+		Face(boxes[1], 0.7f);
+		KeyE();
+		Assert.Equal(boxes[0], pizza.temp_pick_obj);
 	}
 
 	[Fact]
@@ -221,6 +239,20 @@ public class MissionTests
 		Assert.Null(GameObject.Find("Car_pizza"));
 		Assert.False(wasted.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
+	}
+
+	// The player stays on the marker, so the job is taken again before the wreck is cleared away.
+	[Fact]
+	public void PizzaJobTakenAgainRightAfterAWreckKeepsItsNewCar()
+	{
+		Load();
+		StartPizza();
+		Play.Call("Mission_Controller", "Button_Briefing_Stop");
+		Play.Find("Car_pizza").SendMessage("ApplyDamage", 100f);
+		Play.Wait(5f);
+		Assert.True(Play.One<Mission_Pizza_infin>().isMission);
+		Assert.NotNull(GameObject.Find("Car_pizza"));
+		Assert.False(Play.Logged("Exception"), string.Join("\n", Play.Log));
 	}
 
 	[Fact]
