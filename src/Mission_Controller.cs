@@ -110,7 +110,7 @@ public class Mission_Controller : MonoBehaviour
         scr_Mission_Taxi_infin = GetComponent<Mission_Taxi_infin>();
         scr_Missions_TorveVel = GetComponent<Missions_TorveVel>();
 
-        if (!Text_Message.gameObject.activeSelf)
+        if (Text_Message.gameObject.activeSelf)
         {
             Text_Message.gameObject.SetActive(false);
         }
