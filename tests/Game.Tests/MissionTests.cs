@@ -75,6 +75,14 @@ public class MissionTests
 		Play.Wait(0.4f);
 	}
 
+	// The pick-up key held for one frame.
+	static void KeyE()
+	{
+		Engine.SetKey(KeyCode.E, true);
+		Play.Frames(1);
+		Engine.SetKey(KeyCode.E, false);
+	}
+
 	static void StartJob(string car)
 	{
 		GetIn(car);
@@ -162,6 +170,7 @@ public class MissionTests
 	{
 		Load();
 		Mission_Pizza_infin pizza = Play.One<Mission_Pizza_infin>();
+		KeyE(); // before any job: nothing to pick
 		StartPizza();
 		Assert.True(pizza.isMission);
 		Assert.Equal(Localization.mission_text[2], Con.Text_Briefing.text);
@@ -169,6 +178,8 @@ public class MissionTests
 		Play.Frames(2);
 		Assert.Equal(Localization.mission_task[2] + " 1", Con.Text_Message.text);
 		Assert.Equal("Free places: 3", Con.Text_Free_Place.text);
+		Play.One<UI_element>().button_PickUpDown.onClick.Invoke(); // nothing in front
+		Assert.False(Play.Logged("Exception"), string.Join("\n", Play.Log));
 
 		// Level 1: one box, carried to the pizza car and put in.
 		GameObject box = GameObject.FindGameObjectsWithTag("Steal").Single();
@@ -194,6 +205,13 @@ public class MissionTests
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("Steal").Length);
 		// The car stops and the player is put out for the next boxes.
 		Assert.Equal(0, Control.state_USE);
+		// With a box in hand the key does not take the other one.
+		GameObject[] boxes = GameObject.FindGameObjectsWithTag("Steal");
+		Face(boxes[0], 0.7f);
+		KeyE();
+		Face(boxes[1], 0.7f);
+		KeyE();
+		Assert.Equal(boxes[0], pizza.temp_pick_obj);
 	}
 
 	[Fact]
@@ -223,6 +241,20 @@ public class MissionTests
 		Assert.Equal(1f, Time.timeScale);
 	}
 
+	// The player stays on the marker, so the job is taken again before the wreck is cleared away.
+	[Fact]
+	public void PizzaJobTakenAgainRightAfterAWreckKeepsItsNewCar()
+	{
+		Load();
+		StartPizza();
+		Play.Call("Mission_Controller", "Button_Briefing_Stop");
+		Play.Find("Car_pizza").SendMessage("ApplyDamage", 100f);
+		Play.Wait(5f);
+		Assert.True(Play.One<Mission_Pizza_infin>().isMission);
+		Assert.NotNull(GameObject.Find("Car_pizza"));
+		Assert.False(Play.Logged("Exception"), string.Join("\n", Play.Log));
+	}
+
 	[Fact]
 	public void AmbulanceJobTakesAPatientToHospitalPaysByLevelAndEndsWhenThePlayerGetsOut()
 	{
@@ -239,9 +271,9 @@ public class MissionTests
 		Assert.Equal("+10 sec", Con.Text_Infin_addTime.text);
 		Assert.True(medic.Waypoint_Finish.gameObject.activeSelf);
 		Enter(medic.Waypoint_Finish.gameObject);
-		// One patient pays 10 + 1.4 a level, at the level just reached (2): 12.8, cut to 12.
-		Assert.Equal(12, PlayerPrefs.GetInt("pl_m"));
-		Assert.Equal("+12 $", Con.Text_Infin_addMoney.text);
+		// One patient pays 10 + 1.4 a level, at the level he was picked up on (1): 11.4, cut to 11.
+		Assert.Equal(11, PlayerPrefs.GetInt("pl_m"));
+		Assert.Equal("+11 $", Con.Text_Infin_addMoney.text);
 		Assert.Equal("Level: 2", Con.Text_lvl_mission.text);
 		Assert.Equal(2, medic.Waypoints.Count(w => w.gameObject.activeSelf));
 
@@ -250,6 +282,27 @@ public class MissionTests
 		Assert.Equal(Localization.mission_task[4], Con.Text_Message.text);
 		Assert.Equal(0, medic.Waypoints.Count(w => w.gameObject.activeSelf));
 		Assert.False(Con.UI_info_infinity_missions.activeSelf);
+	}
+
+	// One stop only: level 2 stays at one patient. The clock runs out; the next run deals its stop again.
+	[Fact]
+	public void AmbulanceJobWithOneStopEndsOnTheClockAndRunsAgain()
+	{
+		Load();
+		Mission_Medic_infin medic = Play.One<Mission_Medic_infin>();
+		medic.Waypoints = new[] { medic.Waypoints[2] }; // north-east: the patrol car may push the ambulance south
+		GameObject stop = medic.Waypoints[0].gameObject;
+		StartJob("Car_medic");
+		Enter(stop);
+		Enter(medic.Waypoint_Finish.gameObject);
+		Assert.True(stop.activeSelf);
+		Play.Wait(130.5f); // 120 s and the stop's 10
+		Assert.False(medic.isMission);
+		Assert.False(Play.Logged("Exception"), string.Join("\n", Play.Log));
+		Use();
+		StartJob("Car_medic");
+		Assert.True(stop.activeSelf);
+		Assert.True(Con.UI_info_infinity_missions.activeSelf);
 	}
 
 	[Fact]
