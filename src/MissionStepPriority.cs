@@ -25,7 +25,7 @@ public class MissionStepPriority : MonoBehaviour
     void OnTriggerEnter(Collider col)
     {
         // Only the Player tag counts; any other collider entering is ignored.
-        if (col.collider.tag == "Player")
+        if (col.tag == "Player")
         {
             if (Mission)
                 Mission.SendMessage("PointEnter", PriorityLevel);

@@ -323,7 +323,7 @@ public class Mission_Controller : MonoBehaviour
                 // Only -1 is handled; it starts when the player collider enters and MissionTime is
                 // 0, and the point and its radar mark are then switched off so it cannot trigger
                 // twice.
-                if (PlayerPrefs.GetInt("MissionTime") == 0 && other.collider.tag == "Player")
+                if (PlayerPrefs.GetInt("MissionTime") == 0 && other.tag == "Player")
                 {
                     StartCoroutine("StartMission", 1);
                     Ent_Pt.gameObject.SetActive(false);
