@@ -274,15 +274,15 @@ public class AICharacterControl : MonoBehaviour
                                 // Random.Range(0, 4) gives 0–3. Three in four rolls wait 2–3.7 s
                                 // in Null. One in four punches, but only within dist_high - 0.1;
                                 // otherwise it stays in Determination and rolls again next frame.
-                                int i = Random.Range(0, 4);
-                                if (i == 1 | i == 2 | i == 3)
+                                int roll = Random.Range(0, 4);
+                                if (roll == 1 | roll == 2 | roll == 3)
                                 {
                                     // Started by name, so the method name must stay "waitAttack".
                                     // Nothing leaves Null until it sets Determination again.
                                     StartCoroutine("waitAttack", Random.Range(2f, 3.7f));
                                     AttackState = AStates.Null;
                                 }
-                                if ((dist <= scr_Fight_Melee.dist_high - 0.1f) & (i == 0))
+                                if ((dist <= scr_Fight_Melee.dist_high - 0.1f) & (roll == 0))
                                 {
                                     AttackState = AStates.Punch_1;
                                 }
@@ -471,7 +471,7 @@ public class AICharacterControl : MonoBehaviour
                 {
                     // Only used for TrafficCar. Car damage goes to the collider's parent, so car
                     // colliders must sit on a child object.
-                    Transform hitPoint = hit_shoot.collider.transform.parent;
+                    Transform hitParent = hit_shoot.collider.transform.parent;
                     if (hit_shoot.collider.tag == "Player")
                     {
                         // Integer Range gives 2–9 damage to the player; cars take 2–4. With
@@ -483,7 +483,7 @@ public class AICharacterControl : MonoBehaviour
                     }
 					if (hit_shoot.collider.tag == "TrafficCar")
 					{
-						hitPoint.SendMessage("ApplyDamage", (Random.Range(2, 5)));
+						hitParent.SendMessage("ApplyDamage", (Random.Range(2, 5)));
 					}
 
 
@@ -508,9 +508,9 @@ public class AICharacterControl : MonoBehaviour
     /// <summary>
     /// Mode 0 follows target and mode 1 follows targetPosition. Both share the cached targetPos.
     /// </summary>
-    private void Calc_Navigation(int i)
+    private void Calc_Navigation(int mode)
     {
-        switch (i)
+        switch (mode)
         {
             case 0:
                     if (target != null)

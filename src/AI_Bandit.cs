@@ -156,7 +156,7 @@ public class AI_Bandit : MonoBehaviour
 		Ray ray = new Ray(start_point_ray.position, transform.TransformDirection(Vector3.forward + new Vector3(Utils.RandomValue(accuracy), Utils.RandomValue(accuracy) - 0.05f, 0)));
 		if (Physics.Raycast(ray, out hit_shoot, 500))
 		{
-			Transform hitPoint = hit_shoot.collider.transform.parent;
+			Transform hitParent = hit_shoot.collider.transform.parent;
 			if (hit_shoot.collider.tag == "Player")
 			{
 				// Damages UI_element.HP_player directly by 2–9 instead of sending ApplyDamage.
@@ -166,7 +166,7 @@ public class AI_Bandit : MonoBehaviour
 			}
 			if (hit_shoot.collider.tag == "TrafficCar")
 			{
-				hitPoint.SendMessage("ApplyDamage", (Random.Range(2, 5)));
+				hitParent.SendMessage("ApplyDamage", (Random.Range(2, 5)));
 			}
 
 			GameObject Cur_LineRenderer = Instantiate(lineRenderer.gameObject, transform.position, Quaternion.identity) as GameObject;

@@ -330,10 +330,10 @@ public class AI_police : MonoBehaviour {
 	void Attak()
 	{
 		attak = true;
-		float tempShootingValue = 0.02f;
+		float accuracy = 0.02f;
 			
     RaycastHit hit;
-    Ray start_shoot_ray = new Ray (start_point_ray.position, transform.TransformDirection(Vector3.forward + new Vector3(Utils.RandomValue(tempShootingValue), Utils.RandomValue(tempShootingValue) - 0.05f, 0)));
+    Ray start_shoot_ray = new Ray (start_point_ray.position, transform.TransformDirection(Vector3.forward + new Vector3(Utils.RandomValue(accuracy), Utils.RandomValue(accuracy) - 0.05f, 0)));
     if (Physics.Raycast(start_shoot_ray, out hit, 500f))
     {
       Transform hitTransform = hit.collider.transform.parent;

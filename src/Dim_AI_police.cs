@@ -352,10 +352,10 @@ public class Dim_AI_police : MonoBehaviour {
 	void Attak()
 	{
 		attak = true;
-		float S = 0.02f;
+		float accuracy = 0.02f;
 		RaycastHit hit;
-		// Spread of size S on both axes, with a 0.05 downward bias.
-		Ray ray_gun = new Ray(start_point_ray.position,transform.TransformDirection(Vector3.forward + new Vector3(Utils.RandomValue(S),Utils.RandomValue(S)-0.05f,0)));
+		// Spread of up to accuracy on both axes, with a 0.05 downward bias.
+		Ray ray_gun = new Ray(start_point_ray.position,transform.TransformDirection(Vector3.forward + new Vector3(Utils.RandomValue(accuracy),Utils.RandomValue(accuracy)-0.05f,0)));
 		if(Physics.Raycast(ray_gun,out hit,500)){
 			
 			Transform tr = hit.collider.transform.parent;

@@ -63,11 +63,11 @@ public class Fight_Melee : MonoBehaviour
 	/// <summary>
 	/// At most five buttons are stored. Further presses are ignored until the reset.
 	/// </summary>
-	public void RecButton(int t)
+	public void RecButton(int button)
 	{
 		if (this.isCanRec && this.countButtons < 5)
 		{
-			this.curButtons[this.countButtons] = t;
+			this.curButtons[this.countButtons] = button;
 			this.countButtons++;
 			this.Compare_combination();
 		}
@@ -295,23 +295,23 @@ public class Fight_Melee : MonoBehaviour
 	private void Compare_combination()
 	{
 		bool found = false;
-		int cou_co;
+		int matchCount;
 
 		// A partial sequence can match several rows with the same prefix. Each match calls
 		// Combos_Index, so the last matching row decides what is written into line_Animations at
 		// this step.
 		for (int i = 0; i < this.Combinations.GetLength(0); i++)
 		{
-			cou_co = 0;
+			matchCount = 0;
 
 			for (int j = 0; j < this.countButtons; j++)
 			{
-				if (this.curButtons[j] == this.Combinations[i, j]) cou_co++;
+				if (this.curButtons[j] == this.Combinations[i, j]) matchCount++;
 				else break;
 
 				// This check sits inside the loop, so it fires only after the last recorded button
 				// has matched. A row matches when its first countButtons entries equal the input.
-				if (cou_co == this.countButtons)
+				if (matchCount == this.countButtons)
 				{
 					found = true;
 					this.Combos_Index(i);
@@ -743,9 +743,9 @@ public class Fight_Melee : MonoBehaviour
 	/// </summary>
 	private void Pose(Transform t_target)
 	{
-		Vector3 v3 = t_target.position + t_target.up - (this.transform.position + this.transform.up);
-		Vector3 targetPos = this.transform.InverseTransformDirection(v3);
-		this.aimPose = this.scr_AimPoser.GetPose(targetPos);
+		Vector3 lookDir = t_target.position + t_target.up - (this.transform.position + this.transform.up);
+		Vector3 localLookDir = this.transform.InverseTransformDirection(lookDir);
+		this.aimPose = this.scr_AimPoser.GetPose(localLookDir);
 		if (this.aimPose != this.lastPose)
 		{
 			this.scr_AimPoser.SetPoseActive(this.aimPose);
