@@ -6,12 +6,12 @@ public class UI_Black_Comics_Panel : MonoBehaviour
 	public UnityEngine.UI.Image image;
 	
     /// <summary>
-    /// t scales playback speed, e.g. 2 plays the fade twice as fast.
+    /// speed is the fade's playback speed, e.g. 2 plays it twice as fast.
     /// </summary>
-    public void Enabled_Black(float t)
+    public void Enabled_Black(float speed)
     {
         image.enabled = true;
-        anim.speed = t;
+        anim.speed = speed;
         anim.Play("Black_Banel");
     }
 	/// <summary>

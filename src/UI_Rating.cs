@@ -80,7 +80,7 @@ public void ButtonStart()
 		Finish.SetActive(true);
 		Rating.SetActive(false);
         PlayerPrefs.SetInt("isRating", 1);
-        // Only ratings where k is 4 or more open the store page; lower ratings just show the
+        // Only ratings of 4 stars or more open the store page; lower ratings just show the
         // thanks panel.
         if (Animation_Stars_Index >= 4)
 			Application.OpenURL("market://details?id=com.example.crimegame");
@@ -103,10 +103,10 @@ public void ButtonStart()
 	}
 
 	
-	public void Button_Stars(int k)
+	public void Button_Stars(int stars)
 	{		
 		ButtonOK.SetActive (true);		
-		Animation_Stars_Index = k * 1;
+		Animation_Stars_Index = stars;
 		buttonSkip.SetActive (false);	
 	}
 	public void ButtonSkip()

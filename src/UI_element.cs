@@ -123,7 +123,7 @@ public class UI_element : MonoBehaviour
     public bool EscapeCops;
     public int missionNumber;
     public float time;
-    private int count;
+    private int melee_button_sum;
     private float t;
     private GameObject mission;
     private RadarTarget[] radarPoints;
@@ -242,7 +242,7 @@ public class UI_element : MonoBehaviour
             if (!PoliceMessage && PlayerPrefs.GetInt("MissionTime") == 1)
             {
                 PoliceMessage = true;
-                IsMissionPaused(true);
+                SetMissionPaused(true);
             }
 
             // At one star or below, a 30-second countdown runs. Cops show on the radar for the
@@ -292,7 +292,7 @@ public class UI_element : MonoBehaviour
             if (PoliceMessage && PlayerPrefs.GetInt("MissionTime") == 1)
             {
                 PoliceMessage = false;
-                IsMissionPaused(false);
+                SetMissionPaused(false);
             }
 
             // With no stars the countdown waits at 30 seconds for the next low level.
@@ -499,22 +499,22 @@ public class UI_element : MonoBehaviour
     /// again afterwards. Mission and marker references are only captured on the pause call, so
     /// unpausing relies on an earlier pause.
     /// </summary>
-    private void IsMissionPaused(bool paused)
+    private void SetMissionPaused(bool pause)
     {
 
-        if (paused)
+        if (pause)
         {
             mission = GetComponent<Localization>()._Missions.curMission;
             radarPoints = mission.GetComponentsInChildren<RadarTarget>();
         }
         
-        GetComponent<Localization>().MessageTime(5, 1, new string[] { paused ? Localization.mission_if[3] : Localization.GameText[0][10] });
-        mission.gameObject.SetActive(!paused);
+        GetComponent<Localization>().MessageTime(5, 1, new string[] { pause ? Localization.mission_if[3] : Localization.GameText[0][10] });
+        mission.gameObject.SetActive(!pause);
         
         foreach (RadarTarget target in radarPoints)
         {
-            target.k.SetActive(!paused);
-            target.j.SetActive(!paused);
+            target.k.SetActive(!pause);
+            target.j.SetActive(!pause);
         }
 
     }
@@ -800,12 +800,12 @@ public class UI_element : MonoBehaviour
             PlayerPrefs.SetInt("study", 3);
             // In the starting scene, button values add up to tutorial stages. A total over 25 sets
             // "study" to 4, and over 50 sets it to 5.
-            count = count + i;
-            if (count > 25 )
+            melee_button_sum = melee_button_sum + i;
+            if (melee_button_sum > 25 )
             {
                 PlayerPrefs.SetInt("study", 4);
             }
-            if (count > 50)
+            if (melee_button_sum > 50)
             {
                  PlayerPrefs.SetInt("study", 5);
             }
