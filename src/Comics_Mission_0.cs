@@ -92,17 +92,17 @@ public class Comics_Mission_0 : MonoBehaviour {
 			break;
 		}
 	}
-	IEnumerator Black_panel (int t) {
+	IEnumerator Black_panel (int stage) {
 		scr_UI_Black_Comics_Panel.Enabled_Black(1f);
 		// Content changes 0.8 real seconds after the black panel is enabled.
 		yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds (0.8f));
-		if(t==0){
+		if(stage==0){
 			im_Player.gameObject.SetActive(false);
 			im_Bandits.gameObject.SetActive(false);
 			im_BG.sprite = BG_2;
 			scr_Localization.ButtonMessage();
 		}
-		if(t==1){
+		if(stage==1){
 			// Step 7 ends the comic and restores the gameplay panel hidden in Start.
 			Camera.main.GetComponent<UI_element>().Gameplay_Panel.SetActive(true);
 			Camera.main.GetComponent<UI_element>().Bloods_Deactive();

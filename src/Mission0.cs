@@ -102,12 +102,12 @@ public class Mission0 : MonoBehaviour
 		}
 	}
 
-	void Combo(int s, int text)
+	void Combo(int newStep, int textIndex)
 	{
-		step = s;
+		step = newStep;
 		Time.timeScale = 0.3f;
 		ui.SoundSlowMotion();
-		ComicsManager.MissionTask(2, 0.5f, Localization.GameText[0][text]);
+		ComicsManager.MissionTask(2, 0.5f, Localization.GameText[0][textIndex]);
 	}
 
 	// UI_element.USE_medicine

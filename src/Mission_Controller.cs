@@ -125,12 +125,12 @@ public class Mission_Controller : MonoBehaviour
         StartCoroutine("StartGet", 0.02f);
         Add_Use_button();
         //--------------------
-        GameObject temp = new GameObject("Mission_audio");
-        temp.transform.SetParent(Camera.main.transform);
-        temp.transform.position = Camera.main.transform.position;
+        GameObject audioObject = new GameObject("Mission_audio");
+        audioObject.transform.SetParent(Camera.main.transform);
+        audioObject.transform.position = Camera.main.transform.position;
 
-        temp.AddComponent<AudioSource>();
-        ASource_Mission = temp.GetComponent<AudioSource>();
+        audioObject.AddComponent<AudioSource>();
+        ASource_Mission = audioObject.GetComponent<AudioSource>();
         ASource_Mission.playOnAwake = false;
         ASource_Mission.clip = AClip_Mission;
     }

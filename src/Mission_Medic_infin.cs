@@ -122,9 +122,9 @@ public class Mission_Medic_infin : MonoBehaviour
                 {
                     // Pay per patient grows with level: 2 patients at level 3 give 2 * (10 + 4.2)
                     // = 28.4, truncated to 28.
-                    float an = Steal_Count * (10 + LVL_Mission * 1.4f);
-                    scr_Mission_Controller.Message_AddTime(0, (int)an);
-                    scr_Mission_Controller.SaveLoadMoney((int)an);
+                    float pay = Steal_Count * (10 + LVL_Mission * 1.4f);
+                    scr_Mission_Controller.Message_AddTime(0, (int)pay);
+                    scr_Mission_Controller.SaveLoadMoney((int)pay);
                 }
                 if (Count_Mission == LVL_Mission)
                 {

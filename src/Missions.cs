@@ -31,9 +31,9 @@ public class Missions : MonoBehaviour
         PlayerPrefs.DeleteKey("First_run");
     }
 
-    public void MissionLoad(int x)
+    public void MissionLoad(int missionNumber)
     {
-        PlayerPrefs.SetInt("MissionNumber", x);
+        PlayerPrefs.SetInt("MissionNumber", missionNumber);
         StartMissions();
     }
 
@@ -43,11 +43,11 @@ public class Missions : MonoBehaviour
         cntr = Camera.main.GetComponent<select_control>();
     }
 
-    public void MissionRun(int x)
+    public void MissionRun(int missionTime)
     {
         // MissionTime 1 means a mission is running: the start marker is hidden and the mission
         // text is shown. With 0 it is the other way round.
-        PlayerPrefs.SetInt("MissionTime", x);
+        PlayerPrefs.SetInt("MissionTime", missionTime);
         for (int i = 0; i < missionPoint.Length; i++)
         {
             // Only the saved MissionPoint index can be active. With no key, GetInt returns 0, so
