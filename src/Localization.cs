@@ -41,7 +41,7 @@ public class Localization : MonoBehaviour {
 	public static string game_next;
 	public static string game_combos;
 
-	private string s2 = string.Empty;
+	private string columnPrefix = string.Empty;
 
 	[HideInInspector]
 	public UnityEngine.UI.Text ComicsText;
@@ -172,9 +172,9 @@ public class Localization : MonoBehaviour {
 		StartCoroutine(RadarStop(AllTime * comics.Length));
 	}
 	
-	protected IEnumerator LoadComics(GameObject comics, float time, float ping)
+	protected IEnumerator LoadComics(GameObject comics, float time, float delay)
 	{
-		yield return new WaitForSeconds(ping);
+		yield return new WaitForSeconds(delay);
 		StartCoroutine(StartComics(comics, time));
 	}
 	protected IEnumerator StartComics(GameObject comics, float time)
@@ -203,9 +203,9 @@ public class Localization : MonoBehaviour {
 		// have played.
 		StartCoroutine(ComicsTime(AllTime * messages.Length));
 	}
-	protected IEnumerator LoadMessage(string message, float time, float fadeTime, float ping)
+	protected IEnumerator LoadMessage(string message, float time, float fadeTime, float delay)
 	{
-		yield return new WaitForSeconds(ping);
+		yield return new WaitForSeconds(delay);
 		StartCoroutine(StartMessage(message, time, fadeTime));
 	}
 	protected IEnumerator StartMessage(string message, float time, float fadeTime)
@@ -254,27 +254,20 @@ public class Localization : MonoBehaviour {
 		MessageTime(time, fadeTime, message);
 	}
 
-	int n;
-	float t;
-	GameObject dTarget;
 	public void ComicsFinish(int MissionNumber, float time, int money, GameObject destroyTarget)
 	{
-		// The arguments are kept in fields before Finish runs.
-		dTarget = destroyTarget;
-		n = MissionNumber;
-		t = time;
-		Finish(n, t, money, dTarget);
+		Finish(MissionNumber, time, money, destroyTarget);
 	}
 	
 	public void Finish(int MissionNumber, float time, int money, GameObject destroyTarget)
 	{
 		StartCoroutine(FinishLoad(MissionNumber, time, money, destroyTarget));
 	}
-	protected IEnumerator FinishLoad(int i, float t, int money, GameObject x)
+	protected IEnumerator FinishLoad(int MissionNumber, float t, int money, GameObject destroyTarget)
 	{
 		// Saved mission number advances only below 5. Finishing mission 3 stores 4, and finishing
 		// mission 5 stores 5 again, so the last mission stays selected.
-		PlayerPrefs.SetInt("MissionNumber", (i < 5) ? i+1 : i);
+		PlayerPrefs.SetInt("MissionNumber", (MissionNumber < 5) ? MissionNumber+1 : MissionNumber);
 		FinishPanel.SetActive(true);
 		FinishPanel.GetComponentInChildren<UnityEngine.UI.Text>().CrossFadeAlpha(1, 0, false);
 		// The reward is added and saved before the wait, so it is kept even if the scene changes
@@ -290,7 +283,7 @@ public class Localization : MonoBehaviour {
 			// after the same 2s.
 			FinishPanel.GetComponentInChildren<UnityEngine.UI.Text>().CrossFadeAlpha(0, (t*2)/3, false);
 			StartCoroutine(CloseFinishPanel((t*2)/3));
-			StartCoroutine(DestroyMission(x));
+			StartCoroutine(DestroyMission(destroyTarget));
 		}
 		else
 		{
@@ -387,11 +380,11 @@ public class Localization : MonoBehaviour {
 		{
 			for (int a=0; a<100; a++)
 			{
-				string s = i < 10 ? "0" : string.Empty;
-				s2 = a < 10 ? "-0" : "-";
+				string rowPad = i < 10 ? "0" : string.Empty;
+				columnPrefix = a < 10 ? "-0" : "-";
 				// Builds a key with both numbers zero-padded to two digits. For example, i=7 and
 				// a=3 gives "mt07-03", and i=12 and a=45 gives "mt12-45".
-				GameText[i][a] = LanguageManager.Instance.GetTextValue("mt" + s + i + s2 + a);
+				GameText[i][a] = LanguageManager.Instance.GetTextValue("mt" + rowPad + i + columnPrefix + a);
 			}
 		}
 	}
