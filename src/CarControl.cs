@@ -34,7 +34,7 @@ public class CarControl : MonoBehaviour {
 	  
 	private HP_obj HP_obj_scr;
 	private Transform resp;
-	private Vector2 Acc;
+	private Vector2 touchPos;
 	public Transform COM;
 	private Transform myTransform;
 	private Rigidbody bodies,body;
@@ -326,15 +326,15 @@ public class CarControl : MonoBehaviour {
 			if (Input.touchCount > 0){
 				
 				for(int i = 0;i<Input.touchCount;i++){
-					Acc =  Input.GetTouch(i).position;
-					if(Acc.x > Screen.width/1.18f && Acc.y < Screen.height/3.5f )  motorInput = 1;
-					if(Acc.x > Screen.width/1.5f && Acc.x < Screen.width/1.18f && Acc.y < Screen.height/3.5f ) motorInput = -1f;
+					touchPos =  Input.GetTouch(i).position;
+					if(touchPos.x > Screen.width/1.18f && touchPos.y < Screen.height/3.5f )  motorInput = 1;
+					if(touchPos.x > Screen.width/1.5f && touchPos.x < Screen.width/1.18f && touchPos.y < Screen.height/3.5f ) motorInput = -1f;
 					
-					if(Acc.x < Screen.width/7  && Acc.y < Screen.height/3.5f){
+					if(touchPos.x < Screen.width/7  && touchPos.y < Screen.height/3.5f){
 						inputSteer = Mathf.Lerp(inputSteer,-1,Time.deltaTime*2);
 						if (Input.GetTouch(i).phase == TouchPhase.Ended) inputSteer = 0; 
 					}
-					if(Acc.x > Screen.width/7  && Acc.x < Screen.width/3 && Acc.y < Screen.height/3.5f){
+					if(touchPos.x > Screen.width/7  && touchPos.x < Screen.width/3 && touchPos.y < Screen.height/3.5f){
 						inputSteer = Mathf.Lerp(inputSteer,1,Time.deltaTime*2);
 						if (Input.GetTouch(i).phase == TouchPhase.Ended) inputSteer = 0; 
 					}

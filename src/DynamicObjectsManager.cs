@@ -29,18 +29,18 @@ public class DynamicObjectsManager : MonoBehaviour {
 
     void Update()
     {
-        int temp = 0;
+        int inactiveCount = 0;
 
         for (int i = 0; i < objects.Length; i++)
         {
             if (!objects[i].gameObject.activeInHierarchy)
-                temp++;
+                inactiveCount++;
         }
 
         // Once every spawned DynamicObjects is inactive, the static scenery returns. The copy is
         // destroyed and this component is removed so the check stops. If there are no objects,
         // this happens on the first Update.
-        if (temp == objects.Length)
+        if (inactiveCount == objects.Length)
         {
             foreach (MeshRenderer item in meshes)
             {

@@ -12,7 +12,7 @@ public class Rrojectile : MonoBehaviour
 
 	private GameObject hit_obj; //object which our Raycast hits
 	private Vector3 correction;
-	private Vector3 TEMP_smoothed_offset;
+	private Vector3 smoothed_offset;
 	void Awake()
 	{
 		Invoke("Destroy", lifeTime); //yep, self-destroy.
@@ -22,10 +22,10 @@ public class Rrojectile : MonoBehaviour
 	{
 		// The offset eases toward a fresh random vector at up to 3 units per second, so the flight
 		// path wobbles smoothly instead of jittering each step.
-		TEMP_smoothed_offset = Vector3.MoveTowards(TEMP_smoothed_offset, Utils.RandomVector(0.02f), (Time.fixedDeltaTime*3));
+		smoothed_offset = Vector3.MoveTowards(smoothed_offset, Utils.RandomVector(0.02f), (Time.fixedDeltaTime*3));
 		// The correction vector adds a steady upward drift of 0.08 × flySpeed units per second on
 		// top of the forward motion.
-		transform.Translate((Vector3.forward+TEMP_smoothed_offset+correction) * Time.fixedDeltaTime * flySpeed); //fly forward.
+		transform.Translate((Vector3.forward+smoothed_offset+correction) * Time.fixedDeltaTime * flySpeed); //fly forward.
 		RaycastHit hit;
 		// The ray is 2 units long and cast after moving. At flySpeed 20 and a 0.02 s step the
 		// rocket moves about 0.4 units, so the ray reaches past the next position.

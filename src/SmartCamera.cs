@@ -47,8 +47,7 @@ public class SmartCamera : MonoBehaviour
 		Quaternion rotation = Quaternion.Euler (cameraHeight, rotateAround, cameraPan);
 		// Vector3.one has length about 1.73, so the real offset is about 1.73 × DistanceAway. For
 		// example, DistanceAway 5 puts the camera about 8.7 units back.
-		Vector3 direct = Vector3.one;
-		Vector3 rotatePosition = rotation * direct;
+		Vector3 rotatePosition = rotation * Vector3.one;
 		//follow the player position + camera height - * camera distance
 		camPosition = goUpTarget + Vector3.up * DistanceUp - rotatePosition * DistanceAway;
 		// camMask keeps the unblocked spot as the linecast end, while camPosition may be replaced

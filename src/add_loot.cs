@@ -33,14 +33,14 @@ public class add_loot : MonoBehaviour {
 		if(ammunition){
 			// Random.Range with ints leaves out the upper bound. This picks one of the seven ammo
 			// types from 0 to 6, zeroes the rest and shows only the chosen one.
-			int temp = Random.Range(0,7);
-			UI_element.ammunition_HANDGUN = (temp == 0)?Random.Range(5,20):0;
-			UI_element.ammunition_SUBMACHINEGUN = (temp == 1)?Random.Range(5,20):0;
-			UI_element.ammunition_SHOTGUN = (temp == 2)?Random.Range(5,10):0;
-			UI_element.ammunition_DAO_12 = (temp == 3)?Random.Range(5,10):0;
-			UI_element.ammunition_RIFLE = (temp == 4)?Random.Range(5,20):0;
-			UI_element.ammunition_M16 = (temp == 5)?Random.Range(5,20):0;
-			UI_element.ammunition_HEAVY = (temp == 6)?Random.Range(1,3):0;
+			int ammoType = Random.Range(0,7);
+			UI_element.ammunition_HANDGUN = (ammoType == 0)?Random.Range(5,20):0;
+			UI_element.ammunition_SUBMACHINEGUN = (ammoType == 1)?Random.Range(5,20):0;
+			UI_element.ammunition_SHOTGUN = (ammoType == 2)?Random.Range(5,10):0;
+			UI_element.ammunition_DAO_12 = (ammoType == 3)?Random.Range(5,10):0;
+			UI_element.ammunition_RIFLE = (ammoType == 4)?Random.Range(5,20):0;
+			UI_element.ammunition_M16 = (ammoType == 5)?Random.Range(5,20):0;
+			UI_element.ammunition_HEAVY = (ammoType == 6)?Random.Range(1,3):0;
 		}
 		if(ak47){
 			PlayerPrefs.SetInt("buy_gun_5",1);

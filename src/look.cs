@@ -29,16 +29,16 @@ public class look : MonoBehaviour {
 			return;
 		}
 		
-		foreach (BodySegment_test bs in bs) {
+		foreach (BodySegment_test segment in bs) {
 			Quaternion rotation =
-				Quaternion.LookRotation (target.position - bs.bone_original.position);
+				Quaternion.LookRotation (target.position - segment.bone_original.position);
 
 			// Weight 0.1 closes a tenth of the remaining gap each frame.
-			bs.bone_target.rotation =
+			segment.bone_target.rotation =
 				Quaternion.Slerp (
-				bs.bone_target.rotation,
-				rotation * bs.bone_original.rotation,
-				bs.weight);
+				segment.bone_target.rotation,
+				rotation * segment.bone_original.rotation,
+				segment.weight);
 		}
 	}
 }
