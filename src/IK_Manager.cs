@@ -129,7 +129,7 @@ public class IK_Manager : MonoBehaviour
 
     void Move_OnAnimatorIK()
     {
-        // Set only through ActiveSteal.
+        // Set through ActiveSteal; the pizza job's End_Mission also clears it.
         if (mission)
         {
             if (current_is_stealing)

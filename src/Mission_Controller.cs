@@ -149,8 +149,8 @@ public class Mission_Controller : MonoBehaviour
         scr_Missions_TorveVel.Player = Player;
         scr_Missions_TorveVel.scr_IK_Manager = scr_IK_Manager;
 
-        // First run only: place the player at the fixed start point, begin mission -1 with the
-        // radar locator playing, then bump the saved state to 1 so this branch never repeats.
+        // First run only: place the player at the fixed start point, begin mission 0 with no
+        // warp animation (id -1), then bump the saved state to 1 so this branch never repeats.
         if (mission_State == 0)
         {
 

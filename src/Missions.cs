@@ -91,8 +91,8 @@ public class Missions : MonoBehaviour
 
     public void HideRadarSkins(bool hide)
     {
-        // Mission arrows go fully transparent while hidden; Radar uses this value for non-cop,
-        // non-mission targets.
+        // Plain arrows go fully transparent while hidden; Radar uses this value only for non-cop,
+        // non-main, non-mission targets, so mission arrows stay.
         Camera.main.GetComponent<select_control>().radar.ArrowsTransparency = (hide)? 0: 1;
     }
 }

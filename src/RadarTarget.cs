@@ -26,7 +26,7 @@ public class RadarTarget : MonoBehaviour {
 
 	public void AddTarget()
 	{
-		// Cops is either true or false here, so this is simply !MainTarget; a cop marked
+		// && binds before ||, so this is Cops || !MainTarget: a cop marked
 		// MainTarget still goes into this first branch.
 		if (Cops == true || Cops == false && MainTarget ==false)
 		{
