@@ -16,7 +16,7 @@ namespace UnityEngine
 		public Transform transform { get { Check(); return go.tr; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 
-		// Per-frame work of built-in components (animators, agents, fades...); the engine step calls it.
+		// Per-frame work of built-in components (nav agents, UI fades); the engine step calls it.
 		internal virtual void InternalUpdate() { }
 
 		public bool CompareTag(string tag) { return go.tag == tag; }

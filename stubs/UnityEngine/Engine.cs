@@ -22,11 +22,11 @@ namespace UnityEngine
 		internal static readonly List<KeyValuePair<Object, double>> pendingDestroys = new List<KeyValuePair<Object, double>>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal static int serials, assetBuild, building;
+		internal static int assetBuild, building;
 		internal static string pendingLoad, prefsFile;
 		static double fixedAcc;
 		static int fixedSteps, eofCount;
-		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 		public static Action<string> Log = Console.WriteLine;
 		public static Action<string> SceneBuilder;
@@ -262,7 +262,7 @@ namespace UnityEngine
 			if (methods.TryGetValue((type, name), out r)) return r;
 			var list = new List<MethodInfo>();
 			for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-				foreach (var m in t.GetMethods(Fields))
+				foreach (var m in t.GetMethods(Declared))
 					if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1
 						&& !list.Exists(x => x.GetBaseDefinition() == m.GetBaseDefinition()))
 						list.Add(m);
@@ -546,8 +546,7 @@ namespace UnityEngine
 			g.activeSelfField = src.activeSelfField;
 			if (src.tr is RectTransform rt)
 			{
-				var n = new RectTransform { anchoredPosition = rt.anchoredPosition, sizeDelta = rt.sizeDelta };
-				g.tr.SwapFor(n);
+				g.tr.SwapFor(new RectTransform { anchoredPosition = rt.anchoredPosition, sizeDelta = rt.sizeDelta });
 			}
 			g.tr.CopyLocal(src.tr);
 			if (parent != null)
@@ -573,7 +572,7 @@ namespace UnityEngine
 		{
 			bool script = src is MonoBehaviour;
 			for (var t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-				foreach (var f in t.GetFields(Fields))
+				foreach (var f in t.GetFields(Declared))
 				{
 					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					if (script && !Serialized(f)) continue;
@@ -638,7 +637,7 @@ namespace UnityEngine
 			if (!UserClass(t)) return v;
 			var copy = New(t);
 			for (var bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
-				foreach (var f in bt.GetFields(Fields))
+				foreach (var f in bt.GetFields(Declared))
 					if (Serialized(f) && !typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(copy, CopyValue(f.GetValue(v), map, depth + 1));
 			return copy;
 		}
@@ -648,7 +647,7 @@ namespace UnityEngine
 		{
 			if (depth > 7) return;
 			for (var t = o.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
-				foreach (var f in t.GetFields(Fields))
+				foreach (var f in t.GetFields(Declared))
 				{
 					if (!Serialized(f)) continue;
 					var ft = f.FieldType;

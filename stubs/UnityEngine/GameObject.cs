@@ -9,7 +9,6 @@ namespace UnityEngine
 		internal readonly List<Component> comps = new List<Component>();
 		internal Transform tr;
 		internal bool activeSelfField = true, asset, dying;
-		internal readonly int serial;
 		public string tag = "Untagged";
 		public int layer;
 
@@ -19,7 +18,6 @@ namespace UnityEngine
 		{
 			this.name = name;
 			asset = Engine.assetBuild > 0;
-			serial = ++Engine.serials;
 			tr = new Transform();
 			tr.go = this;
 			comps.Add(tr);
@@ -134,11 +132,11 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		static void Collect(GameObject g, Type type, bool inactive, List<Component> list)
+		static void Collect(GameObject g, Type type, bool includeInactive, List<Component> list)
 		{
-			if (!inactive && !g.activeInHierarchy) return;
+			if (!includeInactive && !g.activeInHierarchy) return;
 			foreach (var c in g.comps) if (type.IsInstanceOfType(c)) list.Add(c);
-			foreach (var ch in g.tr.children) Collect(ch.go, type, inactive, list);
+			foreach (var ch in g.tr.children) Collect(ch.go, type, includeInactive, list);
 		}
 
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }

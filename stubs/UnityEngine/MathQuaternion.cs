@@ -34,7 +34,7 @@ namespace UnityEngine
 				else
 				{
 					// Gimbal lock: fold the roll into the yaw.
-					ex = m12 < 0f ? (float)Math.PI / 2f : -(float)Math.PI / 2f;
+					ex = m12 < 0f ? Mathf.PI / 2f : -Mathf.PI / 2f;
 					ey = (float)Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
 					ez = 0f;
 				}

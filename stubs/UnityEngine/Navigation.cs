@@ -6,7 +6,7 @@ namespace UnityEngine
 		public float speed = 3.5f;
 		public float stoppingDistance;
 		bool hasPath, stopped, placed;
-		Vector3 target, left;
+		Vector3 target, lastPosition;
 
 		public Vector3 destination
 		{
@@ -52,7 +52,7 @@ namespace UnityEngine
 
 		public bool Warp(Vector3 newPosition)
 		{
-			transform.position = left = newPosition;
+			transform.position = lastPosition = newPosition;
 			return true;
 		}
 
@@ -60,11 +60,11 @@ namespace UnityEngine
 		// steers by desiredVelocity (as the characters do) is followed, not pushed twice as far.
 		internal override void InternalUpdate()
 		{
-			bool driven = placed && transform.position != left;
+			bool driven = placed && transform.position != lastPosition;
 			Vector3 v = desiredVelocity;
 			if (!driven && v != Vector3.zero)
 				transform.position += v.normalized * Mathf.Min(speed * Time.deltaTime, remainingDistance - stoppingDistance);
-			left = transform.position;
+			lastPosition = transform.position;
 			placed = true;
 		}
 	}

@@ -214,7 +214,7 @@ namespace UnityEngine
 			return yaw;
 		}
 
-		// Trigger and collision messages for pairs whose bounds began to overlap this step.
+		// Pushes overlapping solid bodies apart; trigger and collision messages for pairs whose bounds began to overlap this step.
 		static void Contacts(List<Collider> all, Dictionary<Collider, Rigidbody> bodies)
 		{
 			var now = new HashSet<(Collider, Collider)>();
