@@ -51,19 +51,19 @@ public static partial class Scenes
 		con.UI_info_Taxi_missions.SetActive(false);
 		Add<Mission_Pizza_infin>(mc, p =>
 		{
-			p.Waypoints = Array.ConvertAll(Loop(40), w => Earth("Pizza_waypoint", w, true)._RadarTarget);
-			p.RadarTarget_finishPoint = Earth("Pizza_finish", C + V(10, 0, 20), false)._RadarTarget;
+			p.Waypoints = Array.ConvertAll(Loop(40), w => HiddenMarker("Pizza_waypoint", w, true)._RadarTarget);
+			p.RadarTarget_finishPoint = HiddenMarker("Pizza_finish", C + V(10, 0, 20), false)._RadarTarget;
 			p.RadarTarget_startPoint = pizza._RadarTarget;
 		});
 		Add<Mission_Medic_infin>(mc, p =>
 		{
-			p.Waypoints = Array.ConvertAll(Loop(25), w => Earth("Medic_waypoint", w + V(5, 0, 0), true));
-			p.Waypoint_Finish = Earth("Hospital", C + V(-20, 0, 0), false);
+			p.Waypoints = Array.ConvertAll(Loop(25), w => HiddenMarker("Medic_waypoint", w + V(5, 0, 0), true));
+			p.Waypoint_Finish = HiddenMarker("Hospital", C + V(-20, 0, 0), false);
 		});
-		Add<Mission_Taxi_infin>(mc, p => p.Waypoints = Array.ConvertAll(Loop(35), w => Earth("Taxi_stop", w, false)._RadarTarget));
+		Add<Mission_Taxi_infin>(mc, p => p.Waypoints = Array.ConvertAll(Loop(35), w => HiddenMarker("Taxi_stop", w, false)._RadarTarget));
 		// The quarry lies east of the block, off the cars' and walkers' rounds.
 		Add<Missions_TorveVel>(mc, p => p.Stones = Array.ConvertAll(new[] { V(45, 0, -10), V(46, 0, -10), V(47, 0, -10) },
-			s => Off(Stone(Go("Stone", null, C + s))).GetComponent<RadarTarget>()));
+			s => Off(CarriedItem(Go("Stone", null, C + s))).GetComponent<RadarTarget>()));
 		// The quarry's rock face behind the stones: IK_Manager's upper ray must hit something for the pick-up prompt.
 		Add<BoxCollider>(Go("Quarry_wall", null, C + V(49, 0, -10)), b =>
 		{
@@ -137,7 +137,7 @@ public static partial class Scenes
 		});
 	}
 
-	// A job marker or waypoint: a trigger with Mission_AddTimer and a radar arrow, tagged Earth as the jobs import them.
+	// A job marker or waypoint: a trigger with Mission_AddTimer and a radar arrow.
 	static Mission_AddTimer Marker(string name, Vector3 pos, bool active)
 	{
 		GameObject g = Go(name, null, pos, typeof(RadarTarget));
@@ -150,10 +150,11 @@ public static partial class Scenes
 		return t;
 	}
 
-	static Mission_AddTimer Earth(string name, Vector3 pos, bool earth)
+	// A marker hidden until its job shows it; tagEarth tags it Earth, as the jobs' Import finds their waypoints.
+	static Mission_AddTimer HiddenMarker(string name, Vector3 pos, bool tagEarth)
 	{
 		Mission_AddTimer t = Marker(name, pos, false);
-		if (earth)
+		if (tagEarth)
 			t.gameObject.tag = "Earth";
 		return t;
 	}

@@ -79,7 +79,7 @@ public static class Prefabs
 		P("Prefabs/Missions/Pizza/Pizza_obj", null, g =>
 		{
 			for (int i = 0; i < 3; i++)
-				Stone(Go("Pizza_box_" + i, g.transform, C + V(-8 + i, 0, 6)));
+				CarriedItem(Go("Pizza_box_" + i, g.transform, C + V(-8 + i, 0, 6)));
 		});
 		foreach (string n in new[] { "street light", "TrafficLight" })
 			P("Prefabs/DynamicObjects/" + n, null, g =>
@@ -104,7 +104,7 @@ public static class Prefabs
 	}
 
 	// A carried item (pizza box, quarry stone): tagged Steal, on the radar, with the hand goals IK_Manager holds it by.
-	public static GameObject Stone(GameObject g)
+	public static GameObject CarriedItem(GameObject g)
 	{
 		g.tag = "Steal";
 		g.AddComponent<Rigidbody>();

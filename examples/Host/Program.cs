@@ -130,7 +130,7 @@ public static class Program
 				Console.WriteLine(a.Length < 3 ? "get OBJECT COMPONENT.MEMBER" : (a[1] == "-" ? "" : a[1] + " ") + a[2] + " = " + Format(Get(a[1], a[2])));
 				break;
 			case "set":
-				// Inspector edits a real player makes by hand: a slider dragged, a toggle ticked, a car chosen.
+				// Inspector edits a real player makes by hand: a slider dragged, a toggle ticked.
 				if (a.Length < 4)
 					throw new Exception("set OBJECT COMPONENT.MEMBER VALUE");
 				Set(a[1], a[2], Rest(line, 3));
@@ -205,8 +205,7 @@ public static class Program
 
 	static void Show(GameObject g)
 	{
-		Transform t = g.transform;
-		string s = g.name + " active=" + g.activeInHierarchy + " pos=" + V(t.position);
+		string s = g.name + " active=" + g.activeInHierarchy + " pos=" + V(g.transform.position);
 		if (g.tag != "Untagged")
 			s += " tag=" + g.tag;
 		Text tx = g.GetComponent<Text>();
@@ -351,8 +350,7 @@ public static class Program
 		foreach (var kv in b)
 		{
 			string old;
-			bool had = a.TryGetValue(kv.Key, out old);
-			if (!had)
+			if (!a.TryGetValue(kv.Key, out old))
 				lines.Add("+ " + kv.Key + (kv.Value != null ? " \"" + kv.Value + "\"" : ""));
 			else if (old != kv.Value)
 				lines.Add("  " + kv.Key + " \"" + kv.Value + "\"");

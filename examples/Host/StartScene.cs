@@ -11,7 +11,6 @@ public static partial class Scenes
 		GameObject cam = GameCamera(StartSpawn, null);
 		UI_element ui = cam.GetComponent<UI_element>();
 		StartGame sg = cam.GetComponent<StartGame>();
-		Localization loc = cam.GetComponent<Localization>();
 
 		// The intro clip plays on StartGame's animator; the whole game UI waits for it under the canvas.
 		cam.AddComponent<Animator>();
@@ -26,7 +25,7 @@ public static partial class Scenes
 		father.Button.AddComponent<Button>().onClick.AddListener(() => father.gameObject.SetActive(false));
 
 		GameObject mission = Off(Go("Mission0", null, StartSpawn));
-		Mission0 m0 = Add<Mission0>(mission, m =>
+		Add<Mission0>(mission, m =>
 		{
 			m.ComicsPrefabs = new[] { Prefabs.ComicChild };
 			m.enemies = new GameObject[2];
@@ -49,8 +48,8 @@ public static partial class Scenes
 	}
 
 	// MainCamera with UI_element, Localization, StartGame, select_control and the orbit camera; the UI under a
-	// canvas; the radar and the spawn point. city is the traffic spawner in testlevel.
-	static GameObject GameCamera(Vector3 spawn, TSTrafficSpawner city)
+	// canvas; the radar and the spawn point. trafficSpawner is testlevel's (null in start_scene).
+	static GameObject GameCamera(Vector3 spawn, TSTrafficSpawner trafficSpawner)
 	{
 		GameObject cam = Go("MainCamera", null, spawn + V(0, 3, -5), typeof(Camera), typeof(AudioListener), typeof(AudioSource), typeof(GrayscaleEffect));
 		cam.tag = "MainCamera";
@@ -64,7 +63,7 @@ public static partial class Scenes
 
 		Radar radar = RadarObjects(spawn);
 		ui.radar = radar;
-		ui.TSTrafficSpawner_scr = city;
+		ui.TSTrafficSpawner_scr = trafficSpawner;
 		ui.canvas = canvas.gameObject;
 		ui.Black_Comics_Panel = Off(Go("Black_Comics_Panel", null));
 		ui.Wasted_Panel = Off(Go("Wasted_Panel", canvas));
