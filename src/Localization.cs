@@ -41,8 +41,6 @@ public class Localization : MonoBehaviour {
 	public static string game_next;
 	public static string game_combos;
 
-	private string columnPrefix = string.Empty;
-
 	[HideInInspector]
 	public UnityEngine.UI.Text ComicsText;
 	[HideInInspector]
@@ -381,7 +379,7 @@ public class Localization : MonoBehaviour {
 			for (int a=0; a<100; a++)
 			{
 				string rowPad = i < 10 ? "0" : string.Empty;
-				columnPrefix = a < 10 ? "-0" : "-";
+				string columnPrefix = a < 10 ? "-0" : "-";
 				// Builds a key with both numbers zero-padded to two digits. For example, i=7 and
 				// a=3 gives "mt07-03", and i=12 and a=45 gives "mt12-45".
 				GameText[i][a] = LanguageManager.Instance.GetTextValue("mt" + rowPad + i + columnPrefix + a);
